@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Classe do bloqueador
+/// </summary>
+public class Blocker : MonoBehaviour
+{
+}
