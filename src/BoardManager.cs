@@ -1051,8 +1051,8 @@ public class BoardManager : MonoBehaviour
             var pieceB = balls[UnityEngine.Random.Range(0, balls.Count)];
 
             Vector3 a = pieceA.transform.position, b = pieceB.transform.position;
-            StartCoroutine(pieceA.transform.Move(b));
-            StartCoroutine(pieceB.transform.Move(a));
+            StartCoroutine(pieceA.transform.Move(b, 0.2f));
+            StartCoroutine(pieceB.transform.Move(a, 0.2f));
 
             ChangePosition(pieceB, pieceA);
           

@@ -111,15 +111,15 @@ public class EnergyController : MonoBehaviour
 			Manager.Instance.PlayerInformation.CurrentEnergy += energyToRecover;
 			GoogleAnalyticsV3.instance.LogItem("RecoverEnergy", "EnergyBuy", "RecoverEnergy", "Energy", 
 			                                   (int)Controller.GAME_CONFIGURATION.ENERGY_PRICE, energyToRecover,"Crystals");
-			FindObjectOfType (typeof(HudController)).GetComponent<HudController> ().LoadHud ();
+			(FindObjectOfType (typeof(HudController)) as HudController).LoadHud ();
 		}
 		else
 		{
 			// There are not enough crystals, so the crystal store opens instead.
-			FindObjectOfType (typeof(HudController)).GetComponent<HudController> ().IsEnergyandCrystalOpen = true;
-			FindObjectOfType (typeof(HudController)).GetComponent<HudController> ().m_FirstOpenModal = false;
+			(FindObjectOfType (typeof(HudController)) as HudController).IsEnergyandCrystalOpen = true;
+			(FindObjectOfType (typeof(HudController)) as HudController).m_FirstOpenModal = false;
 
-			FindObjectOfType (typeof(HudController)).GetComponent<HudController> ().OpenStoreCrystal ();
+			(FindObjectOfType (typeof(HudController)) as HudController).OpenStoreCrystal ();
 		}
 		// Runs on both paths so the status label shows the current energy.
 		updateLabels ();
@@ -145,10 +145,10 @@ public class EnergyController : MonoBehaviour
 		}
 		else
 		{
-			FindObjectOfType (typeof(HudController)).GetComponent<HudController> ().IsEnergyandCrystalOpen = true;
-			FindObjectOfType (typeof(HudController)).GetComponent<HudController> ().m_FirstOpenModal = false;
+			(FindObjectOfType (typeof(HudController)) as HudController).IsEnergyandCrystalOpen = true;
+			(FindObjectOfType (typeof(HudController)) as HudController).m_FirstOpenModal = false;
 
-			FindObjectOfType (typeof(HudController)).GetComponent<HudController> ().OpenStoreCrystal ();
+			(FindObjectOfType (typeof(HudController)) as HudController).OpenStoreCrystal ();
 		}
 	}
 	

@@ -1,5 +1,4 @@
 using System.Collections;
-using FlatBuffers;
 using UnityEngine;
 using System.Collections.Generic;
 

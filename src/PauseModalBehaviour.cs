@@ -1,5 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Pause modal. Shows level info, toggles music and sound, retries or gives up, and closes with a
