@@ -1,0 +1,5 @@
+public enum AdNetwork
+{
+    Heyzapp,
+    Revmob
+}

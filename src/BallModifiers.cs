@@ -1,0 +1,7 @@
+public enum BallModifiers
+{
+    none,
+    simple,
+    good,
+    great
+}

@@ -1,0 +1,16 @@
+public enum Balls
+{
+    None,
+    Talrodor,
+    Animais,
+    Meninas,
+    Torcedores,
+    Pedaleiros,
+    Conversor,
+    Crystal,
+    Key,
+    Dynamite,
+    Lama,
+    LivingCaldron,
+    Tooth
+}

@@ -1,0 +1,5 @@
+public enum BarrierOrientation
+{
+    Horizontal,
+    Vertical
+}

@@ -1,0 +1,7 @@
+public enum BarrierType
+{
+    Top,
+    Down,
+    Left,
+    Right
+}

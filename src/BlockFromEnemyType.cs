@@ -1,0 +1,9 @@
+public enum BlockFromEnemyType
+{
+    Grass,
+    Tooth,
+    Cauldron,
+    Concha,
+    Coral,
+    CrystalSpace
+}

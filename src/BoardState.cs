@@ -1,0 +1,22 @@
+public enum BoardState
+{
+    Loading,
+    Initializing,
+    AwaitingPlayer,
+    ProcessingPlayerBalls,
+    FallingBalls,
+    Specials,
+    ProcessingSpecials,
+    Cauldrons,
+    ProcessingCauldrons,
+    Mud,
+    ProcessingMud,
+    Traps,
+    ProcessingTraps,
+    FinalFallingBalls,
+    EndingTurn,
+    Shuffling,
+    Tutorial,
+    GameOver,
+    Paused
+}

@@ -1,0 +1,8 @@
+public enum BombDirection
+{
+    None,
+    Horizontal,
+    Vertical,
+    Diagonal,
+    Multidirection
+}

@@ -1,0 +1,10 @@
+public enum DestructibleType
+{
+    None,
+    Barrier,
+    PremiumCoin,
+    Boot,
+    Bomb,
+    Key,
+    Lama
+}

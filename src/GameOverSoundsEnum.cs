@@ -1,0 +1,6 @@
+public enum GameOverSoundsEnum
+{
+    ButtonSound,
+    EnemyVictory,
+    HeroVictory
+}

@@ -1,0 +1,21 @@
+public enum GameSceneSounds
+{
+    BackgroundMusic,
+    EnterScene,
+    Select3,
+    HeroPrepareAttack,
+    HitOnEnemy,
+    EnemyBlock,
+    EnemyDying,
+    ObjectDestroyed,
+    Explosion,
+    EnemyVictory,
+    HeroVictory,
+    NoMoreMoves,
+    buttonClick,
+    HeroAttack,
+    EnemyHit,
+    CrystalDropped,
+    KeyDropped,
+    HeroVictoryBGM
+}

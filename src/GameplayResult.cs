@@ -1,0 +1,6 @@
+public enum GameplayResult
+{
+    None,
+    Victory,
+    Defeat
+}

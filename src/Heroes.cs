@@ -1,0 +1,9 @@
+public enum Heroes
+{
+    none,
+    talrodor,
+    meninas,
+    peladeiros,
+    torcedores,
+    animais
+}

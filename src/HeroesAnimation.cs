@@ -1,0 +1,6 @@
+public enum HeroesAnimation
+{
+    Preparation,
+    Attack,
+    Cancel
+}

@@ -1,0 +1,7 @@
+public enum Languages
+{
+    None,
+    Portuguese,
+    English,
+    Spanish
+}

@@ -1,0 +1,8 @@
+public enum LayerType
+{
+    Limit,
+    Board,
+    Pieces,
+    Barrier,
+    Tutorial
+}

@@ -1,0 +1,7 @@
+public enum NotificationType
+{
+    FourHours,
+    TwoDays,
+    SevenDays,
+    FifteenDays
+}

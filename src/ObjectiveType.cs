@@ -1,0 +1,6 @@
+public enum ObjectiveType
+{
+    CollectBalls,
+    DestroyEnemies,
+    DestroyObjects
+}

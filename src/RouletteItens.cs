@@ -1,0 +1,10 @@
+public enum RouletteItens
+{
+    None,
+    FullEnergy,
+    Silver,
+    Gold,
+    Crystal,
+    Key,
+    EnergyMaxMore
+}

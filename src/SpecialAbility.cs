@@ -1,0 +1,7 @@
+public enum SpecialAbility
+{
+    Horizontal,
+    Vertical,
+    Conversor,
+    Area
+}

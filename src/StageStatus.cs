@@ -1,0 +1,6 @@
+public enum StageStatus
+{
+    locked,
+    unlocked,
+    owned
+}

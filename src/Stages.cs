@@ -1,0 +1,8 @@
+public enum Stages
+{
+    Bairro,
+    Praia,
+    Agua,
+    Espaco,
+    Pre_Historia
+}

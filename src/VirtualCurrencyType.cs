@@ -1,0 +1,5 @@
+public enum VirtualCurrencyType
+{
+    GRIND,
+    PREMIUM_GRIND
+}
