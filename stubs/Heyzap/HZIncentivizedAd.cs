@@ -12,11 +12,11 @@ public class HZIncentivizedAd
 
     public static void setDisplayListener(AdDisplayListener listener) { HZIncentivizedAd.listener = listener; }
 
-    public static void fetch() { fetched = TestHasAd; }
+    public static void fetch(string tag = null) { fetched = TestHasAd; }
 
-    public static bool isAvailable() { return fetched; }
+    public static bool isAvailable(string tag = null) { return fetched; }
 
-    public static void show()
+    public static void show(string tag = null)
     {
         if (!fetched) return;
         fetched = false;
@@ -27,4 +27,12 @@ public class HZIncentivizedAd
     {
         if (listener != null) listener(adState, adTag);
     }
+}
+
+// Stands in for the Heyzap SDK's start call: nothing to set up here.
+public static class HeyzapAds
+{
+    public const int FLAG_NO_OPTIONS = 0;
+
+    public static void start(string publisherId, int options) { }
 }

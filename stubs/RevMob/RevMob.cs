@@ -1,0 +1,45 @@
+// Stands in for the RevMob SDK's fullscreen (interstitial) ads. RevMob answers through messages sent to the object named
+// at Start. The network has no ad unless a test sets RevMob.TestHasAd; a test closes a shown ad with CloseAd().
+using System.Collections.Generic;
+using UnityEngine;
+
+public class RevMob
+{
+    public static bool TestHasAd;
+    public static int Shown;
+    static string listenerName;
+
+    public static RevMob Start(Dictionary<string, string> appIds, string gameObjectName)
+    {
+        listenerName = gameObjectName;
+        return new RevMob();
+    }
+
+    public RevMobFullscreen CreateFullscreen()
+    {
+        var ad = new RevMobFullscreen { loaded = TestHasAd };
+        Send(ad.loaded ? "RevMobAdDidReceive" : "RevMobAdDidFail");
+        return ad;
+    }
+
+    public static void CloseAd() { Send("RevMobUserClosedTheAd"); }
+
+    internal static void Send(string message)
+    {
+        GameObject listener = GameObject.Find(listenerName);
+        if (listener != null) listener.transform.BroadcastMessage(message, "fullscreen", SendMessageOptions.DontRequireReceiver);
+    }
+}
+
+public class RevMobFullscreen
+{
+    internal bool loaded;
+
+    public void Show()
+    {
+        if (!loaded) return;
+        loaded = false;
+        RevMob.Shown++;
+        RevMob.Send("RevMobAdDisplayed");
+    }
+}
