@@ -149,12 +149,12 @@ public class DamageManager : MonoBehaviour
 
     public IEnumerator KillEnemy(int diffDamage, int qtdDna1, int qtdDna2)
     {
-        if (qtdDna1 != 0)
+        if (qtdDna2 != 0)
         {
             GameObject prefab = NGUITools.AddChild(spawnDna1, dna1Pref);
             prefab.GetComponentInChildren<UILabel>().text = qtdDna2 + "";
         }
-        if(qtdDna2 != 0)
+        if(qtdDna1 != 0)
         {
             GameObject prefab = NGUITools.AddChild(spawnDna2, dna2Pref);
             prefab.GetComponentInChildren<UILabel>().text = qtdDna1 + "";
