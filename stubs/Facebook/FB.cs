@@ -9,7 +9,7 @@ using UnityEngine;
 public delegate void FacebookDelegate(FBResult result);
 public delegate void InitDelegate();
 public delegate void HideUnityDelegate(bool isUnityShown);
-public enum HttpMethod { GET, POST, DELETE }
+public enum HttpMethod { GET }
 
 public class FBResult
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Disabled }
 
 	[SerializeField] Color mDefaultColor;
 

@@ -1,5 +1,5 @@
 // Stands in for the RevMob SDK's fullscreen (interstitial) ads. RevMob answers through messages sent to the object named
-// at Start. The network has no ad unless a test sets RevMob.TestHasAd; a test closes a shown ad with CloseAd().
+// at Start. The network has no ad unless a test sets RevMob.TestHasAd; a shown ad is closed at once, as by its viewer.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,8 +22,6 @@ public class RevMob
         return ad;
     }
 
-    public static void CloseAd() { Send("RevMobUserClosedTheAd"); }
-
     internal static void Send(string message)
     {
         GameObject listener = GameObject.Find(listenerName);
@@ -41,5 +39,6 @@ public class RevMobFullscreen
         loaded = false;
         RevMob.Shown++;
         RevMob.Send("RevMobAdDisplayed");
+        RevMob.Send("RevMobUserClosedTheAd");
     }
 }

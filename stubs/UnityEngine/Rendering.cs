@@ -53,7 +53,7 @@ namespace UnityEngine
         public void SetTrigger(string name) => Triggers.Add(name);
     }
 
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Linear }
 
     public class AudioSource : Behaviour
     {
@@ -82,7 +82,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour { }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Bold }
 
     public class GUIStyle
     {
