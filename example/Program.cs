@@ -116,9 +116,9 @@ End of input ends the run; progress stays in the PlayerPrefs file (PLAYERPREFS_P
         .Select(b => b.gameObject).ToArray();
 
     /// <summary>
-    /// Runs frames until the game waits for the player: not loading, no one-shot tween playing and, in the game
-    /// scene, a board waiting for a chain, paused, or a tutorial or the more-moves modal up. A new scene gets a
-    /// moment to settle.
+    /// Runs frames until the game waits for the player: not loading, every new object started (in Unity, Start runs
+    /// before any input reaches it), no one-shot tween playing and, in the game scene, a board waiting for a chain,
+    /// paused, or a tutorial or the more-moves modal up. A new scene gets a moment to settle.
     /// </summary>
     static void Settle(string scene)
     {
@@ -136,7 +136,7 @@ End of input ends the run; progress stays in the PlayerPrefs file (PLAYERPREFS_P
     static bool Waiting()
     {
         string scene = Application.loadedLevelName;
-        if (scene == Scenes.First || scene == SceneNames.LoadingScene) return false;
+        if (scene == Scenes.First || scene == SceneNames.LoadingScene || Host.Starting) return false;
         if (UnityEngine.Object.FindObjectsOfType<UITweener>().Any(t => t.enabled && t.style == UITweener.Style.Once)) return false;
         if (scene != SceneNames.GameScene || GameObject.FindGameObjectWithTag("Tutorial") != null) return true;
         switch (BoardManager.instance.BoardState)

@@ -61,7 +61,9 @@ public class Hero : MonoBehaviour
 
         m_special = 0;
         HideSpecialIndicator();
-        BoardManager.instance.AddSpecialToQueue(("special_" + specialType + "_" + ballType).ToLower());
+        // The prefabs spell the Pedaleiros colour "peladeiros", as BoardManager's random ball does.
+        string colour = ballType == Balls.Pedaleiros ? "peladeiros" : ballType.ToString();
+        BoardManager.instance.AddSpecialToQueue(("special_" + specialType + "_" + colour).ToLower());
         GameSoundManager.instance.PlaySpecialHeroSound(this);
     }
 

@@ -13,6 +13,12 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	public bool pregameOpen;
 
+	void Start()
+	{
+		// The rating prompt shows over the map once the player has won enough.
+		RatingController.Instance.OpenModal();
+	}
+
 	public void ChangeLevelGamePlay(int id)
 	{
 		Controller.CURRENT_LEVEL = id;

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIButtonColor, UIButton and UIToggle: state only; OnClick (sent by the host) executes onClick.
+// Stand-in for NGUI's UIButtonColor, UIButton, UIToggle and UIPlayTween: state only; OnClick (sent by the host) executes
+// onClick, turns a toggle on (the others of its group off) or shows a hidden target and plays its tweens.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,6 +33,8 @@ public class UIButton : UIButtonColor
 public class UIToggle : MonoBehaviour
 {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	/// <summary>Toggles of one group other than 0 are tabs: one of them is on.</summary>
+	public int group;
 	[SerializeField] bool mValue;
 
 	public bool value
@@ -40,8 +43,26 @@ public class UIToggle : MonoBehaviour
 		set
 		{
 			if (mValue == value) return;
+			if (value && group != 0)
+				foreach (var other in FindObjectsOfType<UIToggle>())
+					if (other != this && other.group == group) other.value = false;
 			mValue = value;
 			foreach (var del in onChange.ToArray()) del.Execute();
 		}
+	}
+
+	// A click turns a grouped toggle on, and flips one of no group.
+	void OnClick() { value = group != 0 || !value; }
+}
+
+/// <summary>A button that shows a hidden target and plays its tweens forward ("If target is disabled: Enable Then Play").</summary>
+public class UIPlayTween : MonoBehaviour
+{
+	public GameObject tweenTarget;
+
+	void OnClick()
+	{
+		tweenTarget.SetActive(true);
+		foreach (var tween in tweenTarget.transform.GetComponents<UITweener>()) tween.PlayForward();
 	}
 }

@@ -59,6 +59,9 @@ namespace UnityEngine
             return cond();
         }
 
+        /// <summary>True while an active behaviour waits for its Start, which the next frame runs before any input.</summary>
+        public static bool Starting => Engine.behaviours.Any(mb => !mb.started && mb.awoken && Engine.Ticks(mb));
+
         public static void Press(GameObject go) { Input.nextDown = true; Engine.pointer.Add((go, "OnMouseDown")); }
         public static void Enter(GameObject go) { Engine.pointer.Add((go, "OnMouseEnter")); Engine.pointer.Add((go, "OnMouseOver")); }
         public static void Release(GameObject go) { Input.nextUp = true; Engine.pointer.Add((go, "OnMouseUp")); Engine.pointer.Add((go, "OnMouseOver")); }
@@ -219,7 +222,7 @@ namespace UnityEngine
             }
         }
 
-        static bool Ticks(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+        internal static bool Ticks(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
 
         static void Each(string message)
         {

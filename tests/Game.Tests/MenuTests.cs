@@ -17,12 +17,11 @@ public class MenuTests
 
     static string Text(string label) => UnityEngine.Object.FindObjectsOfType<UILabel>().Last(l => l.name == label).text;
 
+    /// <summary>Opens a menu modal with its map button (pnl_Social with btn_Social).</summary>
     static GameObject Open(string modal)
     {
-        var go = GameObject.Find("UI Root").transform.FindChild(modal).gameObject;
-        go.SetActive(true);
-        Host.RunFrames(1);
-        return go;
+        Play.Click("btn_" + modal.Substring(4));
+        return GameObject.Find("UI Root").transform.FindChild(modal).gameObject;
     }
 
     [Fact]
@@ -120,8 +119,7 @@ public class MenuTests
         Assert.Equal((true, false), (Part("Team").activeSelf, ranking.activeSelf));
         Assert.True(ranking.transform.FindChild("lbl_Offline").gameObject.activeSelf);
         Assert.Equal("Connect", Text("lbl_Facebook"));
-        Part("tab_Ranking").GetComponent<UIToggle>().value = true;
-        Part("tab_Team").GetComponent<UIToggle>().value = false;
+        Play.Click("tab_Ranking");
         Assert.Equal((false, true), (Part("Team").activeSelf, ranking.activeSelf));
         Assert.Equal(new[] { "0", "0", "0" }, Enumerable.Range(1, 3).Select(i => Text("lbl_FriendScore" + i)));
         FB.TestUser = new FB.User { Id = Guid.NewGuid().ToString("N"), Name = "Ana" };
@@ -289,36 +287,35 @@ public class MenuTests
         Play.Fresh();
         PlayerPrefs.SetInt("CountVictory", 9);
         Play.Level(1, l => l.Objectives[0].neededProgress = 3, fresh: false);
-        var rating = RatingController.Instance;
-        Host.RunFrames(1);
-        rating.OpenModal();
-        Assert.Null(Play.Find<ModalRatingBehaviour>());
         Play.Drag((3, 2), (3, 1), (3, 0));
         Play.Reach(SceneNames.GameOverScene);
         Host.RunFrames(1);
         Play.CloseTutorial("TUTORIAL_GAME_OVER");
         Play.Click("btn_Ok");
         Play.Reach(SceneNames.MapScene);
-        Assert.Equal(10, PlayerPrefs.GetInt("CountVictory"));
-
-        RatingController.Instance.OpenModal();
         Host.RunFrames(1);
+        Assert.Equal(10, PlayerPrefs.GetInt("CountVictory"));
+        Assert.NotNull(Play.Find<ModalRatingBehaviour>());
+
         Play.Click("btn_RateLater");
         Host.RunFrames(15);
         Assert.Null(Play.Find<ModalRatingBehaviour>());
         Assert.Equal(0, PlayerPrefs.GetInt("CountVictory"));
-        RatingController.Instance.OpenModal();
+        void ReturnToMap()
+        {
+            Host.LoadScene(SceneNames.MapScene);
+            Host.RunFrames(2);
+        }
+        ReturnToMap();
         Assert.Null(Play.Find<ModalRatingBehaviour>());
 
         for (int i = 0; i < 10; i++)
             RatingController.Instance.IncrementVictory();
-        RatingController.Instance.OpenModal();
-        Host.RunFrames(1);
+        ReturnToMap();
         Play.Click("btn_RateYes");
         Assert.StartsWith("market://details?id=", Host.OpenedUrl);
-        RatingController.Instance.OpenModal();
-        Host.RunFrames(1);
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<ModalRatingBehaviour>());
+        ReturnToMap();
+        Assert.Null(Play.Find<ModalRatingBehaviour>());
         Assert.Empty(Host.Exceptions);
     }
 
