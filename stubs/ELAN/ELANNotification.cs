@@ -1,5 +1,6 @@
 // Stands in for ELAN, Easy Local Android Notifications (ELANNotification, EnumTimeType): send() keeps a copy of the
-// notification in ELANNotification.Sent.
+// notification in ELANNotification.Sent and prints one line for it: a delay of TIME_IGNORE cancels the notification.
+using System;
 using System.Collections.Generic;
 
 public enum EnumTimeType { TIME_IGNORE, TIME_MINUTES, TIME_HOURS }
@@ -15,5 +16,10 @@ public class ELANNotification
     public EnumTimeType delayTypeTime;
     public long delay;
 
-    public void send() { Sent.Add((ELANNotification)MemberwiseClone()); }
+    public void send()
+    {
+        Sent.Add((ELANNotification)MemberwiseClone());
+        Console.WriteLine("notification " + ID + (delayTypeTime == EnumTimeType.TIME_IGNORE ? " cancelled"
+            : " in " + delay + (delayTypeTime == EnumTimeType.TIME_MINUTES ? " minutes" : " hours")) + ": " + message);
+    }
 }

@@ -2,8 +2,13 @@
 // Nobody is signed in to Facebook, so Login fails, until a test or a run sets FB.TestUser. Access tokens stay valid for
 // the process. The request dialog sends to the friends the player picks, FB.TestInvitees (none: cancelled); sent
 // requests and feed posts are kept in FB.Requests and FB.Posts. FB.API answers "/me/picture" and "/<id>/picture".
+// A run sets the user with FACEBOOK_USER (a name; the id follows from it) and FACEBOOK_FRIENDS (comma-separated names:
+// the user's friends, and the ones the request dialog sends to).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 
 public delegate void FacebookDelegate(FBResult result);
@@ -29,8 +34,8 @@ public static class FB
         public List<User> Friends = new List<User>();
     }
 
-    public static User TestUser;
-    public static string[] TestInvitees;
+    public static User TestUser = FromSettings(Environment.GetEnvironmentVariable("FACEBOOK_USER"), Environment.GetEnvironmentVariable("FACEBOOK_FRIENDS"));
+    public static string[] TestInvitees = TestUser?.Friends.Select(f => f.Id).ToArray();
     public static readonly List<string> Requests = new List<string>();
     public static readonly List<string> Posts = new List<string>();
 
@@ -41,6 +46,18 @@ public static class FB
     public static bool IsLoggedIn { get { return user != null; } }
     public static string UserId { get { return user == null ? "" : user.Id; } }
     public static string AccessToken { get; private set; } = "";
+
+    static User FromSettings(string name, string friends)
+    {
+        if (string.IsNullOrEmpty(name)) return null;
+        var user = new User { Id = IdOf(name), Name = name };
+        foreach (var friend in (friends ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+            user.Friends.Add(new User { Id = IdOf(friend), Name = friend });
+        return user;
+    }
+
+    // The same name keeps the same id, so the same Cognito identity and PlayFab player.
+    static string IdOf(string name) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(name))).ToLowerInvariant();
 
     internal static User UserOf(string token)
     {

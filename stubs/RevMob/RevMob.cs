@@ -1,11 +1,13 @@
 // Stands in for the RevMob SDK's fullscreen (interstitial) ads. RevMob answers through messages sent to the object named
-// at Start. The network has no ad unless a test sets RevMob.TestHasAd; a shown ad is closed at once, as by its viewer.
+// at Start. The network has no ad unless a test sets RevMob.TestHasAd, or a run ADS_AVAILABLE=1; a shown ad is closed
+// at once, as by its viewer.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class RevMob
 {
-    public static bool TestHasAd;
+    public static bool TestHasAd = Environment.GetEnvironmentVariable("ADS_AVAILABLE") == "1";
     public static int Shown;
     static string listenerName;
 

@@ -11,8 +11,8 @@ namespace UnityEngine
     {
         public static float FrameTime = 1f / 30;
         public static string PlayerPrefsPath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "playerprefs.json";
-        // Social.localUser signs in only when a user is set here.
-        public static string SocialUser;
+        // Social.localUser signs in only when a user is set here; a run sets it with GOOGLE_PLAY_USER.
+        public static string SocialUser = Environment.GetEnvironmentVariable("GOOGLE_PLAY_USER");
         public static string OpenedUrl;
         public static readonly List<string> Log = new List<string>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
