@@ -60,7 +60,7 @@ namespace UnityEngine
         }
 
         /// <summary>True while an active behaviour waits for its Start, which the next frame runs before any input.</summary>
-        public static bool Starting => Engine.behaviours.Any(mb => !mb.started && mb.awoken && Engine.Ticks(mb));
+        public static bool Starting => Engine.behaviours.Any(Engine.WaitsForStart);
 
         public static void Press(GameObject go) { Input.nextDown = true; Engine.pointer.Add((go, "OnMouseDown")); }
         public static void Enter(GameObject go) { Engine.pointer.Add((go, "OnMouseEnter")); Engine.pointer.Add((go, "OnMouseOver")); }
@@ -222,7 +222,7 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Ticks(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+        static bool Ticks(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
 
         static void Each(string message)
         {
@@ -230,10 +230,12 @@ namespace UnityEngine
                 if (mb.started && Ticks(mb)) Call(mb, message);
         }
 
+        internal static bool WaitsForStart(MonoBehaviour mb) => !mb.started && mb.awoken && Ticks(mb);
+
         static void Starts()
         {
             foreach (var mb in behaviours.ToArray())
-                if (!mb.started && mb.awoken && Ticks(mb)) { mb.started = true; Call(mb, "Start"); }
+                if (WaitsForStart(mb)) { mb.started = true; Call(mb, "Start"); }
         }
 
         static bool HasCollider(GameObject go) => go.components.Any(c => c is Collider2D c2 ? c2.enabled : c is Collider c3 && c3.enabled);
