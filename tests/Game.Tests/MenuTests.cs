@@ -378,6 +378,8 @@ public class MenuTests
         Assert.True(modal.activeSelf);
         Assert.Contains("Social|Google Play|Connect|Success", GoogleAnalyticsV3.Logged);
         Assert.True(modal.GetComponent<ModalGooglePlay>().tweener.enabled);
+        Play.Click("btn_CloseGooglePlay");
+        Assert.False(modal.activeSelf);
         Assert.Empty(Host.Exceptions);
     }
 }
