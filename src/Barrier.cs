@@ -200,8 +200,9 @@ public class Barrier : MonoBehaviour
         if (indestructible)
             return;
 
-        // Parts never listed in barrierType have no entry and take no damage.
-        if (m_currentLife.ContainsKey(location))
+        // Parts never listed in barrierType have no entry, and broken parts are no longer listed;
+        // neither takes damage.
+        if (m_currentLife.ContainsKey(location) && barrierType.Contains(location))
         {
             --m_currentLife[location];
 

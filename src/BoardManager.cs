@@ -213,6 +213,7 @@ public class BoardManager : MonoBehaviour
 
 				switch (lt) {
 				case LayerType.Board:
+					count++;
 					continue;
 				case LayerType.Limit:
 				case LayerType.Pieces:
@@ -319,7 +320,7 @@ public class BoardManager : MonoBehaviour
 
 	void ReadTutorialLayer(TiledLayers layer)
 	{
-		int[,] mask = new int[layer.Height, layer.Width];
+		int[,] mask = new int[layer.Width, layer.Height];
 
 		Dictionary<int, Vector2> path = new Dictionary<int, Vector2> ();
 
@@ -435,7 +436,7 @@ public class BoardManager : MonoBehaviour
     void HandleEndingTurn()
     {
         // When no moves remain, the more-moves modal opens and the game ends.
-        m_selectPieces.HideIndicators();
+        GetCachedSelectPieces().HideIndicators();
 
         if (!this.ObjectiveManager.CheckMoreMoves())
         {
@@ -570,7 +571,7 @@ public class BoardManager : MonoBehaviour
 		GetCachedSelectPieces().clearAllSelections(false);
 		Vector2 enemyPosition = new Vector2 (104, 113);
 		//TRAP
-		for (int i = 0; i < m_traps.Count; i++) {
+		while (m_traps.Count > 0) {
 			// Regular balls are types numbered 6 or below, excluding None. First throws when none
 			// remain, so at least one regular ball must be on the board.
 			IEnumerable<PieceBehaviour> inGameBalls = PieceBehaviours.Where (x => (int)x.ballType <= 6 && x.ballType != Balls.None);
@@ -728,7 +729,7 @@ public class BoardManager : MonoBehaviour
 
     IEnumerator ProcessSpecialsQueue(){
 		GetCachedSelectPieces().clearAllSelections(false);
-		for (int i = 0; i < m_specials.Count; i++) {
+		while (m_specials.Count > 0) {
 			string spec = m_specials.Dequeue ();
 			GameObject specialResource = pieces.First (x => x.name.ToLower ().Contains (spec));
 			GameObject go = (GameObject)Instantiate (specialResource);

@@ -174,6 +174,12 @@ public class DamageManager : MonoBehaviour
     {
         // Enemies are fought in the order they were added to m_enemiesOnScene.
         m_currentEnemy++;
+        // With every slot's enemy dead, a waiting enemy spawns now to become the current one.
+        if (m_currentEnemy > m_enemiesOnScene.Count - 1 && m_enemiesLeftToSpawn > 0)
+        {
+            m_enemiesLeftToSpawn--;
+            instantiateEnemy();
+        }
         if (m_currentEnemy <= m_enemiesOnScene.Count - 1)
         {
             Enemy newCurretEnemy = m_enemiesOnScene[m_currentEnemy].GetComponent<Enemy>();

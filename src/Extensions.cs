@@ -42,13 +42,13 @@ public static class Extensions
 	public static IEnumerator MoveLocal(this Transform t, Vector2 target, float duration)
 	{
 		float time = Time.realtimeSinceStartup;
-		float distance = (new Vector3(target.x, target.y, t.position.z) - t.position).magnitude;
+		float distance = (new Vector3(target.x, target.y, t.localPosition.z) - t.localPosition).magnitude;
 		while (Time.realtimeSinceStartup-time < duration)
 		{
 			yield return null;
-			t.localPosition += (new Vector3(target.x, target.y, t.position.z)-t.position).normalized * (distance/duration) * Time.deltaTime;
+			t.localPosition += (new Vector3(target.x, target.y, t.localPosition.z)-t.localPosition).normalized * (distance/duration) * Time.deltaTime;
 		}
-		t.position = new Vector2(target.x, target.y);
+		t.localPosition = new Vector2(target.x, target.y);
 	}
 
 	public static IEnumerator MoveWithEasing(this Transform t, Vector2 target, float duration)
@@ -92,7 +92,7 @@ public static class Extensions
 		while (Time.realtimeSinceStartup-time < duration)
 		{
 			yield return null;
-			t.localScale += (new Vector3(target.x, target.y, t.position.z) - (Vector3)t.localScale) * (distance/duration) * Time.deltaTime;
+			t.localScale += (target - (Vector3)t.localScale) * (distance/duration) * Time.deltaTime;
 		}
 		t.localScale = new Vector3(target.x, target.y, target.z);
 	}

@@ -20,6 +20,8 @@ public class FishAnimation : MonoBehaviour {
 
 	private bool update = true;
 
+	private IEnumerator m_move;
+
 	// Use this for initialization
 	void Awake ()
 	{
@@ -29,13 +31,14 @@ public class FishAnimation : MonoBehaviour {
 	void OnEnable()
 	{
 		update = true;
-		StartCoroutine(Move());
+		m_move = Move();
+		StartCoroutine(m_move);
 	}
 
 	void OnDisable()
 	{
 		update = false;
-		StopCoroutine(Move());
+		StopCoroutine(m_move);
 	}
 
 	IEnumerator Move()

@@ -107,7 +107,7 @@ public class GameSoundManager : MonoBehaviour
 				                              1f, false, true, 0.0f, 1f);
 				break;
 			case GameSceneSounds.NoMoreMoves:
-				AudioController.Instance.Play(heroVictory, AudioController.SoundType.SoundEffect2D, 
+				AudioController.Instance.Play(noMoreMoves, AudioController.SoundType.SoundEffect2D, 
 				                              1f, false, true, 0.0f, 1f);
 				break;
 			case GameSceneSounds.buttonClick:
@@ -176,9 +176,9 @@ public class GameSoundManager : MonoBehaviour
 	/// <param name="enemy">Enemy.</param>
 	public void PlaySpillSound(Enemy enemy)
 	{
-		// The enemy's SpillPower value indexes specialHeroSound, so that list must have an entry
+		// The enemy's SpillPower value indexes enemySpillSounds, so that list must have an entry
 		// for every SpillPower value.
-		AudioController.Instance.Play(specialHeroSound[(int)enemy.SpillPower], AudioController.SoundType.SoundEffect2D, 
+		AudioController.Instance.Play(enemySpillSounds[(int)enemy.SpillPower], AudioController.SoundType.SoundEffect2D, 
 		                              1f, false, true, 0.0f, 1f); 
 	}
 	/// <summary>
@@ -187,8 +187,7 @@ public class GameSoundManager : MonoBehaviour
 	/// <param name="hero">Hero.</param>
 	public void PlaySpecialHeroSound(Hero hero)
 	{
-		// specialType also indexes specialHeroSound, so the list must be long enough for both this
-		// enum and SpillPower.
+		// specialType indexes specialHeroSound, so the list needs an entry for every specialType.
 		AudioController.Instance.Play(specialHeroSound[(int)hero.specialType], AudioController.SoundType.SoundEffect2D, 
 		                              1f, false, true, 0.0f, 1f); 
 	}

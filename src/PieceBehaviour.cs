@@ -38,11 +38,11 @@ public class PieceBehaviour : MonoBehaviour
 
         #region Seleção destroy
 
-        var _destroySelection = transform.FindChild("Selecionado").gameObject;
+        var _destroySelection = transform.FindChild("Selecionado");
 
         if(_destroySelection)
         {
-            m_destroySelection = _destroySelection;
+            m_destroySelection = _destroySelection.gameObject;
             m_destroySelection.SetActive(false);
         }
 
@@ -278,14 +278,6 @@ public class PieceBehaviour : MonoBehaviour
     //Checa se a peça é do tipo que sofre gravidade e verifica se não está na linha de baixo do tabuleiro + aplica a lógica de gravidade na bola
     protected virtual void Update()
     {
-        // Movement only runs while the board is in a falling state, and never while this piece is
-        // already moving.
-        if (BoardManager.instance.BoardState != BoardState.FallingBalls && BoardManager.instance.BoardState != BoardState.FinalFallingBalls)
-            return;
-
-        if (IsMoving)
-            return;
-
         if (this is Ball)
         {
             // Crystal and Key pieces switch between plain and bubble sprites depending on whether
@@ -298,6 +290,14 @@ public class PieceBehaviour : MonoBehaviour
                     m_spriteRenderer.sprite = getUnselectedSprite();
             }
         }
+
+        // Movement only runs while the board is in a falling state, and never while this piece is
+        // already moving.
+        if (BoardManager.instance.BoardState != BoardState.FallingBalls && BoardManager.instance.BoardState != BoardState.FinalFallingBalls)
+            return;
+
+        if (IsMoving)
+            return;
 
         // Locked is refreshed every frame from the node's net flag before moving, so clearing a
         // net frees the piece on the next frame.
@@ -485,6 +485,8 @@ public class PieceBehaviour : MonoBehaviour
 
         // Matrix coordinates and neighbours update only after arrival, so during the move X and Y
         // still point to the old cell.
+        if (BoardManager.instance.Matrix[x, y].ball == this)
+            BoardManager.instance.Matrix[x, y].ball = null;
         OnPositionChange(nextX, nextY);
         
         //Bounce in direction of falling

@@ -27,7 +27,8 @@ public class PlayAndRemove : MonoBehaviour
         audioSource.pitch = pitch;
         audioSource.Play();
         // A duration of 0 stops after the clip length, without regard to pitch or loop. Each Play
-        // schedules another stop without cancelling earlier ones.
+        // cancels the stop an earlier one scheduled.
+        CancelInvoke("RemoveAudio");
         Invoke("RemoveAudio", duration != 0 ? duration : audioClip.length);
         
     }

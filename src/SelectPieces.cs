@@ -143,7 +143,9 @@ public class SelectPieces : MonoBehaviour {
 			// The ring is looked up by the first piece's raw ballType. First throws if no ring has
 			// that type.
 			m_alphaRings.First(x => x.ballType == m_selectedPieces[0].ballType).AlphaDown();
-			m_heroes.FirstOrDefault(x => x.ballType == ballType).ExecuteAnimation(HeroesAnimation.Cancel);
+			Hero cancelled = m_heroes.FirstOrDefault(x => x.ballType == ballType);
+			if(cancelled)
+				cancelled.ExecuteAnimation(HeroesAnimation.Cancel);
 			m_heroes.ForEach(x => x.HideSpecialIndicator());
 		}
 	}
@@ -215,7 +217,7 @@ public class SelectPieces : MonoBehaviour {
 		m_target = heroBalls.Count;
 
 		// StartCoroutine runs ShootBalls up to its first yield at once. ShootBalls resets m_target
-		// and counts only unlocked balls, so the value passed to EnableCombo below is that count.
+		// and counts only unlocked balls, but may yield after the first, so the combo counts them here.
 		StartCoroutine(ShootBalls(hero, heroBalls, individualDamage));
 
 		m_selectedHero = hero;
@@ -230,7 +232,7 @@ public class SelectPieces : MonoBehaviour {
 			m_hasEnemy = false;
 		}
 
-		ComboMessages.Instance.EnableCombo(m_target);
+		ComboMessages.Instance.EnableCombo(heroBalls.Count(x => !x.Locked));
 
 		return true;
 	}
@@ -281,9 +283,10 @@ public class SelectPieces : MonoBehaviour {
 						{
 							if(allLocked)
 							{
-								m_selectedHero.ExecuteAnimation(HeroesAnimation.Cancel);
+								hero.ExecuteAnimation(HeroesAnimation.Cancel);
 								// locked ball cancel ball selecion by hero
 								BoardManager.instance.BoardState = BoardState.FallingBalls;
+								m_ballsToDamage = new List<Balls>();
 							}
 						}
 					}

@@ -61,6 +61,9 @@ public class GameSceneTests
 
         Play.Drag(chain);
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<MoveableBall>().Length);
+        // While pieces fall, a cell points only at its own piece or one still moving out of it.
+        Assert.False(Play.Until(() => Enumerable.Range(0, 49).Select(i => (b: Play.At(i % 7, i / 7), i))
+            .Any(c => c.b != null && !c.b.IsMoving && (c.b.X, c.b.Y) != (c.i % 7, c.i / 7)), 150));
         Play.Settle();
         Assert.Equal(14, objectives.MovementsLeft);
         Assert.Equal(3, objectives.CurrentObjectives[0].currentProgress);
@@ -68,13 +71,20 @@ public class GameSceneTests
         Assert.All(pieces, p => Assert.True(p == null));
         Assert.Equal(49, board.PieceBehaviours.Select(p => (p.X, p.Y)).Distinct().Count());
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<MoveableBall>());
+
+        // A crystal next to a held chain of three shows its selected sprite.
+        var crystal = Play.Place<Ball>("crystal", 1, 1);
+        foreach (var (x, y) in new[] { (0, 0), (0, 1), (0, 2) })
+            Play.At(x, y).ChangeBallsType(Balls.Talrodor);
+        Play.Hold(Play.At(0, 0).gameObject, Play.At(0, 1).gameObject, Play.At(0, 2).gameObject);
+        Assert.Same(Play.Prefab("Game/Pieces/cristal_select").GetComponent<SpriteRenderer>().sprite, crystal.GetComponent<SpriteRenderer>().sprite);
         Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
     public void Job08_Specials_ChargedHeroDropsABombThatClearsItsReach()
     {
-        var board = Play.Level(1);
+        var board = Play.Level(1, l => l.Objectives[0].neededProgress = 100);
         var hero = UnityEngine.Object.FindObjectsOfType<Hero>().First(h => h.ballType == Balls.Talrodor);
         typeof(Hero).GetField("m_specialCharge", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hero, 3);
         Play.Drag((3, 2), (3, 1), (3, 0));
@@ -93,6 +103,14 @@ public class GameSceneTests
         Play.Settle();
         Assert.Equal("0 6", string.Join(" ", Enumerable.Range(0, 7).Where(x => row[x] != null)));
         Assert.Equal(60f, Formulas.Instance.TotalScore(0, 0) - score);
+
+        // Two specials queued in one turn both land.
+        int bombs = board.PieceBehaviours.OfType<Bomb>().Count();
+        board.AddSpecialToQueue("special_horizontal_meninas");
+        board.AddSpecialToQueue("special_vertical_torcedores");
+        Play.Drag(new[] { Balls.Animais, Balls.Meninas, Balls.Torcedores }.Select(c => Play.Chain(3, c)).First(c => c != null));
+        Play.Settle();
+        Assert.Equal(bombs + 2, board.PieceBehaviours.OfType<Bomb>().Count());
         Assert.Empty(Host.Exceptions);
     }
 

@@ -132,6 +132,16 @@ public class PartsTests
         Assert.False(combo.messageGO.activeSelf);
         Assert.Equal("", Play.Find<GameHudManager>().lblCombo.text);
         Play.Settle();
+
+        // Without the colour's hero on the team and with an enemy to hit, the balls fly one by one, and the combo
+        // still counts the chain.
+        Play.Level(2);
+        Manager.Instance.PlayerInformation.Heros.ForEach(h => h.AtiveHero = false);
+        foreach (int x in Enumerable.Range(0, 5))
+            Play.At(x, 0).ChangeBallsType(Balls.Talrodor);
+        Play.Drag(Enumerable.Range(0, 5).Select(x => (x, 0)).ToArray());
+        Assert.True(Play.Find<ComboMessages>().messageGO.activeSelf);
+        Play.Settle();
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -214,6 +214,12 @@ public class RuleTests
         Play.PlayChain();
         Play.PlayChain();
         Assert.InRange(Count(Balls.Tooth), 1, 2);
+        // Every trap queued in a turn lands: three queued here, and the enemy's own if it throws one.
+        int teeth = Count(Balls.Tooth);
+        foreach (int i in Enumerable.Range(0, 3))
+            board.AddTrapsToQueue("Dente");
+        Play.PlayChain();
+        Assert.InRange(Count(Balls.Tooth), teeth + 3, teeth + 4);
         Assert.Empty(Host.Exceptions);
     }
 
