@@ -149,6 +149,29 @@ public class GameSceneTests
         Assert.True(netted != null);
         Assert.False(board.Matrix[2, 4].HasNet);
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<NetLocker>().Length);
+
+        // A first chain all under nets frees them and ends the turn, and leaves no damage to the next chain.
+        Play.Fresh();
+        PlayerPrefs.SetString(Controller.FIRST_OBJECTIVE, "");
+        board = Play.Level(2, l => l.Enemies[0].HP = 1000, fresh: false);
+        Play.Activate(Balls.Talrodor, 3);
+        foreach (int x in Enumerable.Range(0, 3))
+        {
+            Play.At(x, 0).ChangeBallsType(Balls.Talrodor);
+            Play.At(x, 0).Locked = board.Matrix[x, 0].HasNet = true;
+            var net = ((GameObject)UnityEngine.Object.Instantiate(Play.Prefab("Game/Pieces/bloqueador"))).GetComponent<NetLocker>();
+            (net.X, net.Y) = (x, 0);
+        }
+        Play.Drag((0, 0), (1, 0), (2, 0));
+        Play.Settle();
+        Assert.Equal(19, Play.Find<ObjectiveManager>().MovementsLeft);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<NetLocker>());
+        var enemy = Play.Find<Enemy>();
+        foreach (int x in Enumerable.Range(3, 3))
+            Play.At(x, 0).ChangeBallsType(Balls.Animais);
+        Play.Drag((3, 0), (4, 0), (5, 0));
+        Play.Settle();
+        Assert.Equal(1000 - Formulas.Instance.HeroDamage(Enumerable.Repeat(Balls.Animais, 3).ToList()), enemy.CurrentLife);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -188,6 +211,23 @@ public class GameSceneTests
         Play.Settle();
         Assert.True(enemies[1] == null);
         Assert.Equal(2, objectives.CurrentObjectives[0].currentProgress);
+
+        // With one slot, the waiting enemy takes it when the first dies, with its life bar and the rest of the damage.
+        Play.Fresh();
+        PlayerPrefs.SetString(Controller.FIRST_OBJECTIVE, "");
+        var stage = LevelInformation.Load(2).Enemies[0];
+        stage.HP = 20;
+        Play.Level(2, l => l.Enemies.Clear(), fresh: false);
+        var damage = Play.Find<DamageManager>();
+        damage.StartGame(damage.enemyPositions.Take(1).ToList());
+        damage.InitializeStage(new System.Collections.Generic.List<EnemiesInformation> { stage, stage });
+        foreach (int x in Enumerable.Range(0, 3))
+            Play.At(x, 0).ChangeBallsType(Balls.Talrodor);
+        Play.Drag((0, 0), (1, 0), (2, 0));
+        Play.Settle();
+        var next = Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemy>());
+        Assert.True(next.lifeBar.activeSelf);
+        Assert.Equal(10, next.CurrentLife);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -325,6 +365,13 @@ public class GameSceneTests
 
         Play.Key(KeyCode.Escape);
         Assert.Equal(BoardState.Paused, board.BoardState);
+        // Retry without the energy for it plays the no-more-moves sound.
+        Play.Click("btn_Sound");
+        board.GameSoundManager.noMoreMoves = new AudioClip();
+        Manager.Instance.PlayerInformation.CurrentEnergy = 4;
+        Play.Click("btn_Retry");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip == board.GameSoundManager.noMoreMoves);
+        Manager.Instance.PlayerInformation.CurrentEnergy = 20;
         var objective = Manager.Instance.CurrentLevel.Objectives[1];
         objective.currentProgress = 1;
         Play.Click("btn_Retry");
