@@ -156,7 +156,7 @@ public class Manager : MonoBehaviour
     /// </summary>
     public void CheckStagesUpdate()
     {
-        if (Instance.PlayerInformation.StageData.Count <= 120)
+        if (Instance.PlayerInformation.StageData.Count < 120)
         {
             Instance.PlayerInformation.StageData.Add(new StageData { ID = Instance.PlayerInformation.StageData.Count + 1, Status = StageStatus.unlocked });
 
