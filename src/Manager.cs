@@ -168,11 +168,11 @@ public class Manager : MonoBehaviour
 
         }
 
-        // FurtherLevelReached indexes StageData directly and must be below Count. The stage at
-        // that index is forced unlocked.
-        if(Instance.PlayerInformation.StageData[Instance.PlayerInformation.FurtherLevelReached].Status == StageStatus.locked)
+        // Stage ID n sits at index n - 1, so FurtherLevelReached - 1 indexes StageData and must be
+        // below Count. The stage at that index is forced unlocked.
+        if(Instance.PlayerInformation.StageData[Instance.PlayerInformation.FurtherLevelReached - 1].Status == StageStatus.locked)
         {
-            Instance.PlayerInformation.StageData[Instance.PlayerInformation.FurtherLevelReached].Status = StageStatus.unlocked;
+            Instance.PlayerInformation.StageData[Instance.PlayerInformation.FurtherLevelReached - 1].Status = StageStatus.unlocked;
             DataController.Serialize();
         }
 
@@ -246,18 +246,18 @@ public class Manager : MonoBehaviour
 
         PlayerInformation.StageData = new List<StageData>();
 
-        // Together with the loop below, a fresh list holds 122 entries. That is above 120, so
-        // CheckStagesUpdate does not pad it.
+        // Together with the loop below, a fresh list holds IDs 1 to 120, so CheckStagesUpdate does
+        // not pad it.
         PlayerInformation.StageData.Add(new StageData { ID = 1, Status = StageStatus.unlocked });
 
         if(m_isTest)
         {
-            for (int i = 0; i <= 120; i++)
+            for (int i = 1; i < 120; i++)
                 PlayerInformation.StageData.Add(new StageData { ID = i+1, Status = StageStatus.unlocked });
         }
         else
         {
-            for (int i = 0; i <= 120; i++)
+            for (int i = 1; i < 120; i++)
                 PlayerInformation.StageData.Add(new StageData { ID = i + 1, Status = StageStatus.locked });
         }
 
