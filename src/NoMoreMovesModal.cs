@@ -177,7 +177,8 @@ public class NoMoreMovesModal : MonoBehaviour
 			AdsManager.Instance.Load (AdNetwork.Heyzapp);
 		}
 		// Moves are granted only on "hide" after "incentivized_result_complete" has set
-		// hasWatched. If the ad closes without completing, nothing is granted.
+		// hasWatched. If the ad closes without completing, nothing is granted; "hide" unmutes the
+		// audio either way.
 		HZIncentivizedAd.AdDisplayListener listener = delegate(string adState, string adTag) {
 			if (adState.Equals ("incentivized_result_complete")) {
 				hasWatched = true;
@@ -191,8 +192,8 @@ public class NoMoreMovesModal : MonoBehaviour
 					m_objectiveManager.MovementsLeft += Controller.GAME_CONFIGURATION.EXTRA_MOVES_ADS;
 					Invoke ("unlockBoard", 1);
 					m_hudManager.CloseMoreMovesModal ();
-					AudioController.Instance.UnMuteAll ();
 				}
+				AudioController.Instance.UnMuteAll ();
 			}
 
 		};

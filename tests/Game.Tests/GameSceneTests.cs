@@ -233,18 +233,19 @@ public class GameSceneTests
     [InlineData("crystals", 5)]
     [InlineData("no crystals", 0)]
     [InlineData("video", 3)]
+    [InlineData("video closed", 0)]
     [InlineData("no ads", 3)]
     [InlineData("close", 0)]
     public void Job13_MoreMoves_ForCrystalsVideoOrFreeElseDefeat(string way, int moves)
     {
         var modal = OutOfMoves(() =>
         {
-            HZIncentivizedAd.TestHasAd = way == "video";
+            HZIncentivizedAd.TestHasAd = way.StartsWith("video");
             if (way == "no ads")
                 PlayerPrefs.SetString(Controller.NO_ADS_KEY, "");
         });
         var player = Manager.Instance.PlayerInformation;
-        Assert.Equal(way == "video", modal.videoWidget.gameObject.activeSelf);
+        Assert.Equal(way.StartsWith("video"), modal.videoWidget.gameObject.activeSelf);
         Assert.Equal(way == "no ads", modal.freeMoves.activeSelf);
         switch (way)
         {
@@ -263,6 +264,12 @@ public class GameSceneTests
                 Assert.Equal(1, HZIncentivizedAd.Shown);
                 HZIncentivizedAd.Emit("incentivized_result_complete", null);
                 HZIncentivizedAd.Emit("hide", null);
+                break;
+            case "video closed":
+                Play.Click("btn_VideoMoves");
+                HZIncentivizedAd.Emit("hide", null);
+                AudioController.Instance.Play(Resources.Load<AudioClip>("Sounds/any"), loop: true);
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
                 break;
             case "no ads":
                 Play.Click("btn_FreeMoves");
