@@ -209,10 +209,11 @@ public class NoMoreMovesModal : MonoBehaviour
 
 	/// <summary>
 	/// Raises the lucky chance click event.
-	/// Debits the lucky chance cost from the player's shoes
+	/// Debits the lucky chance cost from the player's shoes, if they have that many
 	/// </summary>
 	public void LuckyChanceClick()
 	{
-		Manager.Instance.PlayerInformation.Shoes -= Controller.LUCKY_CHANCE_COST;
+		if (Manager.Instance.PlayerInformation.Shoes >= Controller.LUCKY_CHANCE_COST)
+			Manager.Instance.PlayerInformation.Shoes -= Controller.LUCKY_CHANCE_COST;
 	}
 }

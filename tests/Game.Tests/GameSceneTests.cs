@@ -235,6 +235,7 @@ public class GameSceneTests
     [InlineData("video", 3)]
     [InlineData("video closed", 0)]
     [InlineData("no ads", 3)]
+    [InlineData("lucky chance", 0)]
     [InlineData("close", 0)]
     public void Job13_MoreMoves_ForCrystalsVideoOrFreeElseDefeat(string way, int moves)
     {
@@ -270,6 +271,11 @@ public class GameSceneTests
                 HZIncentivizedAd.Emit("hide", null);
                 AudioController.Instance.Play(Resources.Load<AudioClip>("Sounds/any"), loop: true);
                 Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
+                break;
+            case "lucky chance":
+                player.Shoes = 5;
+                modal.LuckyChanceClick();
+                Assert.Equal(5, player.Shoes);
                 break;
             case "no ads":
                 Play.Click("btn_FreeMoves");
