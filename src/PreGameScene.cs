@@ -96,6 +96,7 @@ public class PreGameScene : MonoBehaviour
             // The modal is parented three levels up, outside the grandparent UIPanel, so it stays
             // visible when that panel's alpha drops to zero.
             m_energyModal = NGUITools.AddChild(this.transform.parent.parent.parent.gameObject, Resources.Load<GameObject>("Modais/pnl_ModalEnergia"));
+            this.m_energyModal.GetComponent<UITweener>().AddOnFinished(onfinishModalEnergia);
         }
     }
 

@@ -136,14 +136,18 @@ public class MenuTests
         Assert.False(Play.Find<MapController>().pregameOpen);
 
         Play.Tap(1);
+        var panel = GameObject.Find("pnlModalPregame(Clone)").GetComponent<UIPanel>();
         player.CurrentEnergy = 3;
         Play.Click("btn_Play");
         Assert.NotNull(GameObject.Find("pnl_ModalEnergia(Clone)"));
         Assert.Equal(3, player.CurrentEnergy);
+        Host.RunFrames(40);
+        Assert.Equal(0f, panel.alpha);
         Play.Click("btn_CloseEnergy");
         Host.RunFrames(40);
         Assert.Null(GameObject.Find("pnl_ModalEnergia(Clone)"));
         Assert.True(GameObject.Find("pnlModalPregame(Clone)").activeSelf);
+        Assert.Equal(1f, panel.alpha);
 
         player.CurrentEnergy = 20;
         Play.Click("btn_Play");
