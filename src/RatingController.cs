@@ -31,7 +31,7 @@ public class RatingController : MonoBehaviour
 		}
 	}
 
-	void Start()
+	void Awake()
 	{
 		// Survives scene loads. The victory count persists in PlayerPrefs.
 		DontDestroyOnLoad(this.gameObject);

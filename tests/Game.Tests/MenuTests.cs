@@ -323,6 +323,11 @@ public class MenuTests
         ReturnToMap();
         Assert.Null(Play.Find<ModalRatingBehaviour>());
         Assert.Empty(Host.Exceptions);
+
+        Play.Fresh();
+        PlayerPrefs.SetInt("CountVictory", 4);
+        RatingController.Instance.IncrementVictory();
+        Assert.Equal(5, PlayerPrefs.GetInt("CountVictory"));
     }
 
     [Fact]
