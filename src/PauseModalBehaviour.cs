@@ -95,15 +95,14 @@ public class PauseModalBehaviour : MonoBehaviour
 	/// </summary>
 	public void OnRetryLevelClick()
 	{
-		// Time scale must be restored before loading, because pauseGame set it to 0.
-		Time.timeScale = 1;
-
 		AudioController.Instance.Play(buttonClick, AudioController.SoundType.SoundEffect2D, 
 		                              1f, false, true, 0.0f, 1f); 
 		// Objective progress is reset only when energy was debited. Otherwise the energy modal
-		// opens, and its close handler is pushed onto the back-button stack.
+		// opens over the paused game, and its close handler is pushed onto the back-button stack.
 		if(Manager.Instance.DebitEnergy())
 		{
+			// Time scale must be restored before loading, because pauseGame set it to 0.
+			Time.timeScale = 1;
 
 			foreach(Objective obj in Manager.Instance.CurrentLevel.Objectives){
 				obj.currentProgress = 0;
