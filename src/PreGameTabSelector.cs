@@ -299,8 +299,8 @@ public class PreGameTabSelector : MonoBehaviour
             friendsScores[i].text = playerLeaderboardEntry.StatValue.ToString();
 
             // The player's own entry uses their own picture. Other entries are matched by PlayFab
-            // ID in FriendsInfos. A friend with no Facebook info keeps the sprite the slot already
-            // had.
+            // ID in FriendsInfos. A friend with no Facebook info gets the empty sprite, not the one
+            // the slot already had.
             if (FaceBookController.instance.PlayfabId == playerLeaderboardEntry.PlayFabId)
             {
                 FaceBookController.instance.GetPlayerSprite(sprite =>
@@ -312,6 +312,7 @@ public class PreGameTabSelector : MonoBehaviour
             }
             else
             {
+                friendsImages[i].sprite2D = emptySprite;
                 if (FaceBookController.instance.FriendsInfos != null)
                     for (int u = 0; u < FaceBookController.instance.FriendsInfos.Count; u++)
                     {
