@@ -66,6 +66,7 @@ public class SocialController : MonoBehaviour
 		if(FaceBookController.instance == null)
 		{
 			Debug.Log("\n\n\n\n\n\n\n\n\n\n\n\n\n\n\n\n\n\n -  Facebook nulo!!");
+			return;
 		}
 
 		// m_isLogged is read from FB.IsLoggedIn on enable, so this button switches between login
