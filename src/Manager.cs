@@ -519,6 +519,7 @@ public class Manager : MonoBehaviour
                     specialType = SpecialAbility.Conversor,
                     nameEnum = HeroesName.TorcedorAustraliano,
                     ballType = Balls.Torcedores,
+                    Position = 1,
                     attackAudio = "AttackTorcedores"
 
                 },
