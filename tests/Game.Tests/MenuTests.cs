@@ -36,6 +36,7 @@ public class MenuTests
             Assert.Equal((30, 20, 20), (player.Shoes, player.CurrentEnergy, player.MaxEnergy));
             Assert.Equal(StageStatus.unlocked, player.StageData.First(s => s.ID == 1).Status);
             Assert.Equal(StageStatus.locked, player.StageData.First(s => s.ID == 2).Status);
+            Assert.Equal(Enumerable.Range(1, 120), player.StageData.Select(s => s.ID));
             Assert.Equal("Spanish", Localization.language);
             Assert.Equal("Spanish", PlayerPrefs.GetString("DefaultLanguage"));
 
@@ -52,6 +53,7 @@ public class MenuTests
                 player = Manager.Instance.PlayerInformation;
                 Assert.Equal(data == saved ? 77 : 30, player.Shoes);
                 Assert.Equal(data == saved ? StageStatus.unlocked : StageStatus.locked, player.StageData.First(s => s.ID == 2).Status);
+                Assert.Equal(Enumerable.Range(1, 120), player.StageData.Select(s => s.ID));
                 Assert.Equal("Portuguese", PlayerPrefs.GetString("DefaultLanguage"));
             }
         }
@@ -134,14 +136,18 @@ public class MenuTests
         Assert.False(Play.Find<MapController>().pregameOpen);
 
         Play.Tap(1);
+        var panel = GameObject.Find("pnlModalPregame(Clone)").GetComponent<UIPanel>();
         player.CurrentEnergy = 3;
         Play.Click("btn_Play");
         Assert.NotNull(GameObject.Find("pnl_ModalEnergia(Clone)"));
         Assert.Equal(3, player.CurrentEnergy);
+        Host.RunFrames(40);
+        Assert.Equal(0f, panel.alpha);
         Play.Click("btn_CloseEnergy");
         Host.RunFrames(40);
         Assert.Null(GameObject.Find("pnl_ModalEnergia(Clone)"));
         Assert.True(GameObject.Find("pnlModalPregame(Clone)").activeSelf);
+        Assert.Equal(1f, panel.alpha);
 
         player.CurrentEnergy = 20;
         Play.Click("btn_Play");
@@ -317,6 +323,11 @@ public class MenuTests
         ReturnToMap();
         Assert.Null(Play.Find<ModalRatingBehaviour>());
         Assert.Empty(Host.Exceptions);
+
+        Play.Fresh();
+        PlayerPrefs.SetInt("CountVictory", 4);
+        RatingController.Instance.IncrementVictory();
+        Assert.Equal(5, PlayerPrefs.GetInt("CountVictory"));
     }
 
     [Fact]
