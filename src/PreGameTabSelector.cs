@@ -261,6 +261,9 @@ public class PreGameTabSelector : MonoBehaviour
 
     private void PlayerRequestCallback(PlayFab.ClientModels.GetLeaderboardAroundCurrentUserResult result)
     {
+        // The panel may have been destroyed while the request was pending.
+        if (this == null)
+            return;
         if (result.Leaderboard.Count > 0)
         {
             playerScore.text = result.Leaderboard[0].StatValue.ToString();
@@ -273,6 +276,8 @@ public class PreGameTabSelector : MonoBehaviour
 
     private void ConstructLeaderboard(PlayFab.ClientModels.GetLeaderboardResult result)
     {
+        if (this == null)
+            return;
         for (int i = 0; i < result.Leaderboard.Count; i++)
         {
             SetFriendsInfo(i, result.Leaderboard[i]);
