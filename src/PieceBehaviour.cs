@@ -485,8 +485,6 @@ public class PieceBehaviour : MonoBehaviour
 
         // Matrix coordinates and neighbours update only after arrival, so during the move X and Y
         // still point to the old cell.
-        if (BoardManager.instance.Matrix[x, y].ball == this)
-            BoardManager.instance.Matrix[x, y].ball = null;
         OnPositionChange(nextX, nextY);
         
         //Bounce in direction of falling
@@ -842,6 +840,9 @@ public class PieceBehaviour : MonoBehaviour
 
         if (this.gameObject != null)
         {
+            // The old cell stops pointing at this piece, unless another piece has taken it.
+            if (BoardManager.instance.Matrix[X, Y].ball == this)
+                BoardManager.instance.Matrix[X, Y].ball = null;
             X = x;
             Y = y;
 
