@@ -214,12 +214,14 @@ public class RuleTests
         Play.PlayChain();
         Play.PlayChain();
         Assert.InRange(Count(Balls.Tooth), 1, 2);
-        // Every trap queued in a turn lands: three queued here, and the enemy's own if it throws one.
-        int teeth = Count(Balls.Tooth);
+        // Every trap queued in a turn lands (three here; the enemy's first hit throws none).
+        Play.Fresh();
+        PlayerPrefs.SetString(Controller.FIRST_OBJECTIVE, "");
+        board = Play.Level(2, l => l.Enemies[0].HP = 1000, fresh: false);
         foreach (int i in Enumerable.Range(0, 3))
             board.AddTrapsToQueue("Dente");
         Play.PlayChain();
-        Assert.InRange(Count(Balls.Tooth), teeth + 3, teeth + 4);
+        Assert.Equal(3, Count(Balls.Tooth));
         Assert.Empty(Host.Exceptions);
     }
 
