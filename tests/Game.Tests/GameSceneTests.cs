@@ -1,4 +1,4 @@
-// Jobs 6 to 15: a level played in the start's game scene.
+// A level played in the start's game scene.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -11,7 +11,7 @@ public class GameSceneTests
         string.Join(" ", cells.OrderBy(c => c.x).ThenBy(c => c.y).Select(c => c.x + "," + c.y));
 
     [Fact]
-    public void Job06_LevelLoad_MapBecomesBoardAndIntroStartsTheLevel()
+    public void LevelLoad_MapBecomesBoardAndIntroStartsTheLevel()
     {
         Play.Fresh();
         Host.LoadScene(Scenes.First);
@@ -46,7 +46,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job07_ChainPlay_ScoresSendsAndRefillsButAShortChainIsFree()
+    public void ChainPlay_ScoresSendsAndRefillsButAShortChainIsFree()
     {
         var board = Play.Level(1);
         var objectives = Play.Find<ObjectiveManager>();
@@ -82,7 +82,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job08_Specials_ChargedHeroDropsABombThatClearsItsReach()
+    public void Specials_ChargedHeroDropsABombThatClearsItsReach()
     {
         var board = Play.Level(1, l => l.Objectives[0].neededProgress = 100);
         var hero = UnityEngine.Object.FindObjectsOfType<Hero>().First(h => h.ballType == Balls.Talrodor);
@@ -115,7 +115,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job09_Obstacles_WallsBlockAndBreakBoxesDropRewardsNetsHoldTheirPiece()
+    public void Obstacles_WallsBlockAndBreakBoxesDropRewardsNetsHoldTheirPiece()
     {
         var board = Play.Level(2);
         var objectives = Play.Find<ObjectiveManager>();
@@ -176,7 +176,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job10_Enemies_PreviewHitResistanceDeathDropsAndTheNextTakesTheRest()
+    public void Enemies_PreviewHitResistanceDeathDropsAndTheNextTakesTheRest()
     {
         Play.Level(2, l =>
         {
@@ -232,7 +232,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job11_EndOfLevel_VictoryOwnsTheStageButNoMovesLeftOpensMoreMoves()
+    public void EndOfLevel_VictoryOwnsTheStageButNoMovesLeftOpensMoreMoves()
     {
         var board = Play.Level(1, l => { l.Objectives[0].neededProgress = 3; l.MaxMovementQtt = 1; });
         Play.Drag((3, 2), (3, 1), (3, 0));
@@ -254,7 +254,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job12_NoChain_BoardShufflesAndHintsBounce()
+    public void NoChain_BoardShufflesAndHintsBounce()
     {
         var board = Play.Level(2);
         Assert.DoesNotContain(board.PieceBehaviours, p => p.GetComponent<Animator>().Triggers.Contains("Bounce"));
@@ -295,7 +295,7 @@ public class GameSceneTests
     [InlineData("no ads", 3)]
     [InlineData("lucky chance", 0)]
     [InlineData("close", 0)]
-    public void Job13_MoreMoves_ForCrystalsVideoOrFreeElseDefeat(string way, int moves)
+    public void MoreMoves_ForCrystalsVideoOrFreeElseDefeat(string way, int moves)
     {
         var modal = OutOfMoves(() =>
         {
@@ -354,7 +354,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job14_Pause_MuteBackKeyRetryAndGiveUp()
+    public void Pause_MuteBackKeyRetryAndGiveUp()
     {
         var board = Play.Level(2);
         var pause = Play.Find<GameHudManager>().PauseModal;
@@ -403,7 +403,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job15_GameOver_VictoryScoresPaysOutCountsPostsAndOkGoesOn()
+    public void GameOver_VictoryScoresPaysOutCountsPostsAndOkGoesOn()
     {
         Play.Fresh();
         FB.TestUser = new FB.User { Id = Guid.NewGuid().ToString("N"), Name = "Ana" };
@@ -432,7 +432,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void Job15_GameOver_DefeatReplaysWithEnergyElseOpensTheEnergyStore()
+    public void GameOver_DefeatReplaysWithEnergyElseOpensTheEnergyStore()
     {
         Play.Level(2);
         Play.Click("btn_Pause");

@@ -1,4 +1,4 @@
-// Jobs 1 to 5 and 16 to 24, 27: the start, the map, its modals and the scene changes, as the start builds them.
+// The start, the map, its modals and the scene changes, as the start builds them.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -25,7 +25,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job01_Start_FreshProgressInTheSystemLanguageThenSavedProgressIsRestored()
+    public void Start_FreshProgressInTheSystemLanguageThenSavedProgressIsRestored()
     {
         var culture = CultureInfo.CurrentUICulture;
         try
@@ -64,7 +64,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job02_Energy_RefillsOverTimeIsDebitedOnPlayAndSetsTheNotificationDelay()
+    public void Energy_RefillsOverTimeIsDebitedOnPlayAndSetsTheNotificationDelay()
     {
         var player = Play.Launch().PlayerInformation;
         player.CurrentEnergy = 6;
@@ -83,7 +83,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job03_Map_StagesShowTheirStatusAndOnlyAnUnlockedOneOpensThePreGame()
+    public void Map_StagesShowTheirStatusAndOnlyAnUnlockedOneOpensThePreGame()
     {
         var stages = Play.Launch().PlayerInformation.StageData;
         stages.First(s => s.ID == 1).Status = StageStatus.owned;
@@ -107,7 +107,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job04_PreGame_TutorialTeamCancelNoEnergyThenPlayLoadsTheIntro()
+    public void PreGame_TutorialTeamCancelNoEnergyThenPlayLoadsTheIntro()
     {
         var player = Map().PlayerInformation;
         Play.Tap(1);
@@ -158,7 +158,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job05_EnergyStore_RefillRaiseMaxOrOpenTheCrystalStoreAndClose()
+    public void EnergyStore_RefillRaiseMaxOrOpenTheCrystalStoreAndClose()
     {
         var player = Map().PlayerInformation;
         player.CurrentEnergy = 3;
@@ -196,7 +196,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job16_CloudSave_SavesAndRestoresProgressThroughTheSocialModal()
+    public void CloudSave_SavesAndRestoresProgressThroughTheSocialModal()
     {
         FB.User user = new FB.User { Id = Guid.NewGuid().ToString("N"), Name = "Ana" };
         var player = Map().PlayerInformation;
@@ -217,7 +217,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job17_Facebook_LoginFailsSignedOutThenLogsInInvitesOncePerDayAndLogsOut()
+    public void Facebook_LoginFailsSignedOutThenLogsInInvitesOncePerDayAndLogsOut()
     {
         var player = Map().PlayerInformation;
         var social = Open("pnl_Social").GetComponent<SocialController>();
@@ -247,7 +247,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job18_Notifications_ResetAtStartAndScheduledInTheBackground()
+    public void Notifications_ResetAtStartAndScheduledInTheBackground()
     {
         var player = Play.Launch().PlayerInformation;
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, ELANNotification.Sent.Select(n => n.ID));
@@ -270,7 +270,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job19_Language_ChangesTheTextsAndHighlightsItsButton()
+    public void Language_ChangesTheTextsAndHighlightsItsButton()
     {
         Map();
         var modal = Open("pnl_Language");
@@ -288,7 +288,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job20_Rating_PromptAfterTenWinsLaterWaitsTenMoreYesNeverAgain()
+    public void Rating_PromptAfterTenWinsLaterWaitsTenMoreYesNeverAgain()
     {
         Play.Fresh();
         PlayerPrefs.SetInt("CountVictory", 9);
@@ -331,7 +331,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job21_Support_ShowsTheVersionAndClosesByButtonOrBackKey()
+    public void Support_ShowsTheVersionAndClosesByButtonOrBackKey()
     {
         Map();
         var modal = Open("pnl_Support");
@@ -348,7 +348,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job22_Loading_DotsAndATipWhileTheIntroGoesToTheMap()
+    public void Loading_DotsAndATipWhileTheIntroGoesToTheMap()
     {
         Play.Launch();
         Play.Reach(SceneNames.LoadingScene);
@@ -360,7 +360,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job23_IntroCartoon_ShowsTheLevelsTextsAndSkipGoesToTheGame()
+    public void IntroCartoon_ShowsTheLevelsTextsAndSkipGoesToTheGame()
     {
         Play.Launch();
         Host.RunFrames(1);
@@ -377,7 +377,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job27_GooglePlay_SignedOutFailsSignedInOpensTheModal()
+    public void GooglePlay_SignedOutFailsSignedInOpensTheModal()
     {
         Map();
         var modal = Play.Find<ConnectGooglePlay>().googlePlayModal.gameObject;

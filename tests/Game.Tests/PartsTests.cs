@@ -1,4 +1,4 @@
-// Jobs 24 and 28: the roulette's parts, the stage dressing and the small components, on objects set up as their scenes
+// The roulette's parts, the stage dressing and the small components, on objects set up as their scenes
 // would hold them.
 using System;
 using System.Linq;
@@ -10,7 +10,7 @@ public class PartsTests
     static T Make<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
 
     [Fact]
-    public void Job24_Roulette_CountdownEndsOnceASpinRestartsItAndSlotsShowTheirPrize()
+    public void Roulette_CountdownEndsOnceASpinRestartsItAndSlotsShowTheirPrize()
     {
         var manager = Play.Launch();
         Host.RunFrames(1);
@@ -49,7 +49,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job28_StageDressing_SpritesAndObjectsByStageActiveByPPCarouselAndSortingByDepth()
+    public void StageDressing_SpritesAndObjectsByStageActiveByPPCarouselAndSortingByDepth()
     {
         Play.Level(2);
         Manager.Instance.CurrentLevel.ID = 25;
@@ -111,7 +111,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job28_WarnLowMovesAndComboMessages()
+    public void WarnLowMovesAndComboMessages()
     {
         Play.Level(1, l => l.MaxMovementQtt = 6);
         var warn = Play.Find<WarnLowMoves>();

@@ -1,4 +1,4 @@
-// The rules the jobs rest on, as the comments in src/ spell them out.
+// The rules the game's features rest on, as the comments in src/ spell them out.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 25 and 26: the game's own HTTP clients against local servers.
+// The game's own HTTP clients against local servers.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -41,7 +41,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job25_AzureBridge_PutsABlobAndGetsItBack()
+    public void AzureBridge_PutsABlobAndGetsItBack()
     {
         var proxy = WebRequest.DefaultWebProxy;
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:10000");
@@ -84,7 +84,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job26_NetworkManager_PostsAFormAndAFileAndReportsAFailingUrl()
+    public void NetworkManager_PostsAFormAndAFileAndReportsAFailingUrl()
     {
         string url = FreeUrl();
         var received = new List<string>();
