@@ -538,14 +538,14 @@ public class BoardManager : MonoBehaviour
 	void HandleFallingBalls()
 	{
 		bool hasEmptyPosition = false;
-		int itemInY = m_gameMatrix.GetLength(1) - 1;
+		int maxY = m_gameMatrix.GetLength(1) - 1;
 		for (int i = 0; i < m_gameMatrix.GetLength(0); i++) {
-			if (m_gameMatrix [i, itemInY].Busy)
+			if (m_gameMatrix [i, maxY].Busy)
 				continue;
 			
-			if (m_gameMatrix [i, itemInY].ball == null ||
-				(m_gameMatrix [i, itemInY].ball != null && !m_gameMatrix[i,itemInY].ball.IsMoving)) {
-				Spawn (new Vector2 (i, itemInY));
+			if (m_gameMatrix [i, maxY].ball == null ||
+				(m_gameMatrix [i, maxY].ball != null && !m_gameMatrix[i,maxY].ball.IsMoving)) {
+				Spawn (new Vector2 (i, maxY));
 				hasEmptyPosition = true;
 			}
 		}
@@ -614,10 +614,10 @@ public class BoardManager : MonoBehaviour
         if (trapsInScene.Any()) {
             GetCachedSelectPieces().clearAllSelections(false);
 
-            int transslect = UnityEngine.Random.Range(0, trapsInScene.Count);
+            int mudIndex = UnityEngine.Random.Range(0, trapsInScene.Count);
             //MUD
             if (!MudTookDamage) {
-                yield return StartCoroutine(NewLama(trapsInScene, transslect));
+                yield return StartCoroutine(NewLama(trapsInScene, mudIndex));
                 MudTookDamage = false;
             }
         }
@@ -1066,13 +1066,13 @@ public class BoardManager : MonoBehaviour
         yield return new WaitForSeconds(1.1f);
 	}
 
-    void ChangePosition(PieceBehaviour randomBall, PieceBehaviour randomBall2)
+    void ChangePosition(PieceBehaviour randomBall, PieceBehaviour otherBall)
     {
         var x = randomBall.X;
         var y = randomBall.Y;
 
-        randomBall.OnPositionChange(randomBall2.X, randomBall2.Y);
-        randomBall2.OnPositionChange(x, y);
+        randomBall.OnPositionChange(otherBall.X, otherBall.Y);
+        otherBall.OnPositionChange(x, y);
 
         m_time = 0;
     }

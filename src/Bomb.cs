@@ -488,9 +488,9 @@ public class Bomb : PieceBehaviour
 	/// Adds every scene piece whose X and Y equal (i, j), but only when that node is busy and holds
 	/// a typed ball.
 	/// </summary>
-	private void CheckCoordenates (Node[,] m_gameMatrix, List<PieceBehaviour> inGameBalls, int i, int j)
+	private void CheckCoordenates (Node[,] gameMatrix, List<PieceBehaviour> inGameBalls, int i, int j)
 	{
-        Node node = m_gameMatrix[i, j];
+        Node node = gameMatrix[i, j];
 
         if (node.Busy && node.ball != null && node.ball.ballType != Balls.None)
 		{

@@ -13,11 +13,11 @@ public class ChanceGOByStage : MonoBehaviour
     {
         if(Manager.Instance.CurrentLevel != null)
         {
-            Stages qntPieces = ChanceByStage.GetStage( Manager.Instance.CurrentLevel.ID);
+            Stages currentStage = ChanceByStage.GetStage( Manager.Instance.CurrentLevel.ID);
 
             foreach (GOByStage item in gameObjects)
             {
-                if(!item.stage.Equals(qntPieces))
+                if(!item.stage.Equals(currentStage))
                 {
                     continue;
                 }

@@ -32,26 +32,26 @@ public class CollectedPanel : MonoBehaviour {
 		}
 
 		if(Manager.Instance.PlayerInformation.ShoesCollected > 0) {
-			CurrentItem item2 = new CurrentItem();
-			item2.name = "Crystal";
-			item2.type = VirtualCurrencyType.PREMIUM_GRIND.ToString();
-			item2.amount = Manager.Instance.PlayerInformation.ShoesCollected;
+			CurrentItem item = new CurrentItem();
+			item.name = "Crystal";
+			item.type = VirtualCurrencyType.PREMIUM_GRIND.ToString();
+			item.amount = Manager.Instance.PlayerInformation.ShoesCollected;
 			isTransaction = true;
 		}
 
 		if(Manager.Instance.PlayerInformation.Dna1Collected > 0) {
-			CurrentItem item2 = new CurrentItem();
-			item2.name = "Dn1";
-			item2.type = VirtualCurrencyType.GRIND.ToString();
-			item2.amount = Manager.Instance.PlayerInformation.Dna1Collected;
+			CurrentItem item = new CurrentItem();
+			item.name = "Dn1";
+			item.type = VirtualCurrencyType.GRIND.ToString();
+			item.amount = Manager.Instance.PlayerInformation.Dna1Collected;
 			isTransaction = true;
 		}
 
 		if(Manager.Instance.PlayerInformation.Dna2Collected > 0) {
-			CurrentItem item2 = new CurrentItem();
-			item2.name = "Dn2";
-			item2.type = VirtualCurrencyType.GRIND.ToString();
-			item2.amount = Manager.Instance.PlayerInformation.Dna2Collected;
+			CurrentItem item = new CurrentItem();
+			item.name = "Dn2";
+			item.type = VirtualCurrencyType.GRIND.ToString();
+			item.amount = Manager.Instance.PlayerInformation.Dna2Collected;
 			isTransaction = true;
 		}
 

@@ -147,17 +147,17 @@ public class DamageManager : MonoBehaviour
         StartCoroutine(KillEnemy(diffDamage, retorno[1].quantity, retorno[0].quantity));
     }
 
-    public IEnumerator KillEnemy(int diffDamage, int qtdDna1, int qtdDna2)
+    public IEnumerator KillEnemy(int diffDamage, int qtdDna2, int qtdDna1)
     {
-        if (qtdDna2 != 0)
+        if (qtdDna1 != 0)
         {
             GameObject prefab = NGUITools.AddChild(spawnDna1, dna1Pref);
-            prefab.GetComponentInChildren<UILabel>().text = qtdDna2 + "";
+            prefab.GetComponentInChildren<UILabel>().text = qtdDna1 + "";
         }
-        if(qtdDna1 != 0)
+        if(qtdDna2 != 0)
         {
             GameObject prefab = NGUITools.AddChild(spawnDna2, dna2Pref);
-            prefab.GetComponentInChildren<UILabel>().text = qtdDna1 + "";
+            prefab.GetComponentInChildren<UILabel>().text = qtdDna2 + "";
         }
 
         // Order matters. The enemy is removed first, then after 2 s the next enemy is chosen 1 s

@@ -125,8 +125,8 @@ public class DataSyncAWS : MonoBehaviour
 
 	private void m_data_OnSyncFailure(object sender, SyncFailureEvent e)
 	{
-		Dataset x = sender as Dataset;
-		Debug.LogError("Sync failed for dataset '" + x.Metadata.DatasetName + "'");
+		Dataset dataset = sender as Dataset;
+		Debug.LogError("Sync failed for dataset '" + dataset.Metadata.DatasetName + "'");
 		Debug.LogError(e.Exception.GetType() + ": " + e.Exception.Message);
 		// Callbacks are not cleared after use, so every later sync result is also delivered to
 		// them.
@@ -140,20 +140,20 @@ public class DataSyncAWS : MonoBehaviour
 	{
 		if(m_mergeInCourse)
 			return;
-		Dataset x = sender as Dataset;
-		foreach(string key in x.GetAll().Keys)
+		Dataset dataset = sender as Dataset;
+		foreach(string key in dataset.GetAll().Keys)
 		{
 			// Keys shorter than three characters are removed locally on each successful sync.
 			if(key.Length < 3)
-				x.Remove(key);
+				dataset.Remove(key);
 		}
 		if(m_syncDataCompleted != null)
 			m_syncDataCompleted(true);
 		if(m_callback != null)
 		{
 			// Reports false when the record is absent, for example before the first save.
-			if(x.Get(Controller.DATA_SET_NAME) != null)
-				m_callback(true, x.Get(Controller.DATA_SET_NAME));
+			if(dataset.Get(Controller.DATA_SET_NAME) != null)
+				m_callback(true, dataset.Get(Controller.DATA_SET_NAME));
 			else
 				m_callback(false, string.Empty);
 		}

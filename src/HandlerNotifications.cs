@@ -96,10 +96,10 @@ public class HandlerNotifications : INotifications {
 		} 
 		else 
 		{
-			int energyDelay = maxEnergy - currentEnergy;
+			int missingEnergy = maxEnergy - currentEnergy;
 			// Counted in minutes, for example max 5, current 2, 30 per unit gives 3 * 30 = 90
 			// minutes. The cast drops any fraction of the configured time.
-			return energyDelay * (int)( Controller.GAME_CONFIGURATION.TIME_MORE_ENERGY);
+			return missingEnergy * (int)( Controller.GAME_CONFIGURATION.TIME_MORE_ENERGY);
 		}
 	}
 

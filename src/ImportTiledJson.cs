@@ -21,40 +21,40 @@ public class ImportTiledJson
 
 		int length = N ["layers"].AsArray.Count;
 		for (int i = 0; i < length; i++) {
-			TiledLayers g = new TiledLayers ();
+			TiledLayers layer = new TiledLayers ();
 			int W = N ["layers"] [i] ["width"].AsInt;
 			int H = N ["layers"] [i] ["height"].AsInt;
-			g.Width = W;
-			g.Height = H;
+			layer.Width = W;
+			layer.Height = H;
 
 			// SimpleJSON's ToString keeps the surrounding quotes on Name and Title, unlike Image
 			// below.
-			g.Name = N ["layers"] [i] ["name"].ToString();
-			g.Data = new int[W * H];
+			layer.Name = N ["layers"] [i] ["name"].ToString();
+			layer.Data = new int[W * H];
 
-			JSONArray y = N ["layers"] [i] ["data"].AsArray;
+			JSONArray data = N ["layers"] [i] ["data"].AsArray;
 
 			if (N ["layers"] [i] ["Title"] != null)
-				g.Title = N ["layers"] [i] ["Title"].ToString ();
+				layer.Title = N ["layers"] [i] ["Title"].ToString ();
 
 			// Data holds W*H entries. A longer array throws, and a shorter one leaves trailing
 			// zeros.
-			for (int j = 0; j < y.Count; j++) {
-				g.Data [j] = y [j].AsInt;
+			for (int j = 0; j < data.Count; j++) {
+				layer.Data [j] = data [j].AsInt;
 			}
 
-			layers.Add (g);
+			layers.Add (layer);
 		}
 
 		int lengthTilesets = N ["tilesets"].AsArray.Count;
 
 		for (int i = 0; i < lengthTilesets; i++) {
-			TiledTileSet g = new TiledTileSet ();
-			g.ID = N ["tilesets"] [i] ["firstgid"].AsInt;
-			g.Image = N ["tilesets"] [i] ["name"].ToString().Replace("\"", string.Empty);
-			g.ImagemHeight = N ["tilesets"] [i] ["imageheight"].AsInt;
-			g.ImagemWidth = N ["tilesets"] [i] ["imagewidth"].AsInt;
-			tileSets.Add (g);
+			TiledTileSet tileSet = new TiledTileSet ();
+			tileSet.ID = N ["tilesets"] [i] ["firstgid"].AsInt;
+			tileSet.Image = N ["tilesets"] [i] ["name"].ToString().Replace("\"", string.Empty);
+			tileSet.ImagemHeight = N ["tilesets"] [i] ["imageheight"].AsInt;
+			tileSet.ImagemWidth = N ["tilesets"] [i] ["imagewidth"].AsInt;
+			tileSets.Add (tileSet);
 		}
 
 		// The callback runs synchronously, before LoadMap returns.

@@ -710,8 +710,8 @@ public class Manager : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("LastRouletteDate"))
         {
-            string lastEnergyDateString = PlayerPrefs.GetString("LastRouletteDate");
-            lastRouletteDateTime = DateTime.Parse(lastEnergyDateString);
+            string lastRouletteDateString = PlayerPrefs.GetString("LastRouletteDate");
+            lastRouletteDateTime = DateTime.Parse(lastRouletteDateString);
             return lastRouletteDateTime;
         }
         else

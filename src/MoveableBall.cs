@@ -130,13 +130,13 @@ public class MoveableBall : MonoBehaviour {
 		
 		GameObject particle = (GameObject)Instantiate (Resources.Load<GameObject> ("Effects/enemyHit"), new Vector3 (UnityEngine.Random.Range (enemyPosition.x - 1, enemyPosition.x + 1), enemyPosition.y, transform.position.z), Quaternion.identity);
 		GameSoundManager.instance.PlayDefaultSound(GameSceneSounds.EnemyHit);
-		DamageManager damage = FindObjectOfType<DamageManager>();
+		DamageManager damageManager = FindObjectOfType<DamageManager>();
 
 		// Called before the resistance check. Destruction waits until the frame ends, so the rest
 		// still runs.
 		DestroyRoutine();
 		
-		if(!damage.HasResistence(m_ball)){
+		if(!damageManager.HasResistence(m_ball)){
 			FindObjectOfType<DamageManager>().ExecuteHitAnimation(m_damage);
 		}else{
 			AudioController.Instance.Play(Resources.Load<AudioClip>("Audio/47 - Peca Defendida"), AudioController.SoundType.SoundEffect2D, 1, false, true, 0.0f, 1.0f);

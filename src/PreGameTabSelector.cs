@@ -175,13 +175,13 @@ public class PreGameTabSelector : MonoBehaviour
     {
         if (Controller.CheckInviteRewardTime())
         {
-            var a = NGUITools.AddChild(UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject, Resources.Load("Invite/pnl_InviteConcluded") as GameObject);
-            a.GetComponent<InviteModalBehaviour>().SetInfo(numInvite);
+            var invitePanel = NGUITools.AddChild(UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject, Resources.Load("Invite/pnl_InviteConcluded") as GameObject);
+            invitePanel.GetComponent<InviteModalBehaviour>().SetInfo(numInvite);
 
             // The reward is 5 Dna1 per invite, so 3 invites give 15. It is granted only when
             // CheckInviteRewardTime allows.
-            int goldRemoved = numInvite * 5;
-            Manager.Instance.PlayerInformation.Dna1 += goldRemoved;
+            int reward = numInvite * 5;
+            Manager.Instance.PlayerInformation.Dna1 += reward;
         }
     }
 

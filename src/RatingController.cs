@@ -16,15 +16,15 @@ public class RatingController : MonoBehaviour
 			if(m_instance != null)
 				return m_instance;
 
-			RatingController mvm = FindObjectOfType<RatingController>();
+			RatingController found = FindObjectOfType<RatingController>();
 
-			if(mvm != null)
-				m_instance = mvm;
+			if(found != null)
+				m_instance = found;
 			else
 			{
-				GameObject bar = new GameObject();
-				bar.name = "__RatingController";
-				m_instance = bar.AddComponent<RatingController>();
+				GameObject go = new GameObject();
+				go.name = "__RatingController";
+				m_instance = go.AddComponent<RatingController>();
 			}
 			
 			return m_instance;

@@ -98,9 +98,9 @@ public class SelectPieces : MonoBehaviour {
 			bool hasBombBall = m_selectedPieces.Any(x => x.IsBomb);
 			RoundScore(hasBombBall);
 
-			var color = m_selectedPieces[m_selectedPieces.Count - 1];
+			var lastPiece = m_selectedPieces[m_selectedPieces.Count - 1];
 			Balls ballType = m_selectedPieces[m_selectedPieces.Count - 1].ballType == Balls.Conversor ?
-												color.GetComponent<ConverterBall>().converterType : m_selectedPieces[m_selectedPieces.Count - 1].ballType;
+												lastPiece.GetComponent<ConverterBall>().converterType : m_selectedPieces[m_selectedPieces.Count - 1].ballType;
 
 			return ProcessSelectedBalls();
 		}
@@ -130,9 +130,9 @@ public class SelectPieces : MonoBehaviour {
 
 			// A converter piece counts as the colour in its converterType, both here and elsewhere
 			// in this class.
-			PieceBehaviour color = m_selectedPieces[m_selectedPieces.Count - 1];
+			PieceBehaviour lastPiece = m_selectedPieces[m_selectedPieces.Count - 1];
 			Balls ballType = m_selectedPieces[m_selectedPieces.Count - 1].ballType == Balls.Conversor ?
-									color.GetComponent<ConverterBall>().converterType  : m_selectedPieces[m_selectedPieces.Count - 1].ballType;
+									lastPiece.GetComponent<ConverterBall>().converterType  : m_selectedPieces[m_selectedPieces.Count - 1].ballType;
 
 			if(m_heroes.Any(x => x.ballType == ballType))
 			{
@@ -173,9 +173,9 @@ public class SelectPieces : MonoBehaviour {
 	private bool ProcessSelectedBalls()
 	{
 		BoardManager.instance.BoardState = BoardState.ProcessingPlayerBalls;
-		PieceBehaviour color = m_selectedPieces[m_selectedPieces.Count - 1];
+		PieceBehaviour lastPiece = m_selectedPieces[m_selectedPieces.Count - 1];
 		Balls ballType = m_selectedPieces[m_selectedPieces.Count - 1].ballType == Balls.Conversor ?
-									color.GetComponent<ConverterBall>().converterType : m_selectedPieces[m_selectedPieces.Count - 1].ballType;
+									lastPiece.GetComponent<ConverterBall>().converterType : m_selectedPieces[m_selectedPieces.Count - 1].ballType;
 
 		Hero hero = m_heroes.FirstOrDefault(x => x.ballType == ballType);
 
@@ -455,9 +455,9 @@ public class SelectPieces : MonoBehaviour {
 			if(	Vector3.Distance(previousFigure.transform.position, p.transform.position) <= 2f 
 							&& !BoardManager.instance.HasBarriersInPath(previousFigure.X, previousFigure.Y, p.X, p.Y))
 			{
-				Balls ballType2 = previousFigure.ballType == Balls.Conversor ?
+				Balls previousBallType = previousFigure.ballType == Balls.Conversor ?
 											previousFigure.GetComponent<ConverterBall>().converterType : previousFigure.ballType;
-				if(ballType2 == ballType)
+				if(previousBallType == ballType)
 				{
 					previousFigure.EnableLineRender(p.transform.position);
 					m_selectedPieces.Add(p);
@@ -509,9 +509,9 @@ public class SelectPieces : MonoBehaviour {
 		yield return null;
 		hero.ExecuteAnimation(HeroesAnimation.Attack);
 
-		var sprite = FindObjectsOfType<MoveableBall>();
+		var moveableBalls = FindObjectsOfType<MoveableBall>();
 
-		foreach (var item in sprite)
+		foreach (var item in moveableBalls)
 		{
 			StartCoroutine(item.MoveToEnemy());
 			yield return new WaitForSeconds(0.08f);

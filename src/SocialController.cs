@@ -13,7 +13,7 @@ public class SocialController : MonoBehaviour
 	private UITweener		m_tweener;
 	private bool 			m_isLogged;
 	public GameObject loading;
-	private bool m_loggedin = false;
+	private bool m_restoreReceived = false;
 	private bool m_success;
 	private string m_data;
 
@@ -134,9 +134,9 @@ public class SocialController : MonoBehaviour
 	void Update()
 	{
 		//ShowRestore Logic
-		if(m_loggedin){
+		if(m_restoreReceived){
 			// Clear the flag first so each restore is applied once.
-			m_loggedin = false;
+			m_restoreReceived = false;
 			if(m_success){
 				Manager.Instance.UpdateUserData (m_data);
 				LoadSceneAsync.LoadAsync (SceneNames.MapScene, false);
@@ -155,7 +155,7 @@ public class SocialController : MonoBehaviour
 		loading.SetActive(true);
 		DataController.GetData((e,data) => {
 
-			m_loggedin = true;
+			m_restoreReceived = true;
 			m_success = e;
 
 			// Decompression runs even on failure. Update uses m_data only when m_success is true.

@@ -19,7 +19,7 @@ public class StageID : MonoBehaviour {
 	public List<SpriteStatus> sprites;
 	public TextMesh number;
 	private SpriteRenderer m_sprite;
-	private bool isOk;
+	private bool isLocked;
 	public GameObject particles;
 	[Tooltip("A simple button click audio")]
 	public AudioClip buttonClick;
@@ -39,10 +39,10 @@ public class StageID : MonoBehaviour {
 		
 		m_sprite.sprite = sprites.First(x=> x.status == stage.Status).sprite;
 		
-		// isOk marks a locked stage. Clicking it only plays a sound.
+		// Clicking a locked stage only plays a sound.
 		if( stage.Status == StageStatus.locked )
 		{
-			isOk = true;
+			isLocked = true;
 			text.color = Color.white;
 		}
 		
@@ -92,7 +92,7 @@ public class StageID : MonoBehaviour {
 	{
 		if (Input.GetMouseButtonUp(0)) 
 		{
-			if(isOk)
+			if(isLocked)
 			{
 				//Sound
 				AudioController.Instance.Play(buttonClick, AudioController.SoundType.SoundEffect2D, 1.0f, false, true, 0.0f, 1.0f);

@@ -215,12 +215,12 @@ public class GameSceneTests
         // With one slot, the waiting enemy takes it when the first dies, with its life bar and the rest of the damage.
         Play.Fresh();
         PlayerPrefs.SetString(Controller.FIRST_OBJECTIVE, "");
-        var stage = LevelInformation.Load(2).Enemies[0];
-        stage.HP = 20;
+        var enemy = LevelInformation.Load(2).Enemies[0];
+        enemy.HP = 20;
         Play.Level(2, l => l.Enemies.Clear(), fresh: false);
         var damage = Play.Find<DamageManager>();
         damage.StartGame(damage.enemyPositions.Take(1).ToList());
-        damage.InitializeStage(new System.Collections.Generic.List<EnemiesInformation> { stage, stage });
+        damage.InitializeStage(new System.Collections.Generic.List<EnemiesInformation> { enemy, enemy });
         foreach (int x in Enumerable.Range(0, 3))
             Play.At(x, 0).ChangeBallsType(Balls.Talrodor);
         Play.Drag((0, 0), (1, 0), (2, 0));
