@@ -78,8 +78,7 @@ public class AzureBridge : MonoBehaviour
 			using (var stream = response.GetResponseStream())			
 			using (var streamReader = new StreamReader(stream))
 			{
-				var result = streamReader.ReadToEnd();
-				downloadresult =  result;
+				downloadresult =  streamReader.ReadToEnd();
 				
 			}
 		}

@@ -219,8 +219,8 @@ public class DamageManager : MonoBehaviour
     {
         // Prefabs are used in list order. The slot index wraps back to the first slot after the
         // last.
-        GameObject prefab = enemiesPrefabs[m_enemyToInstantiate] as GameObject;
-        Transform parent = enemyPositions[m_currentPosToInstantiate] as Transform;
+        GameObject prefab = enemiesPrefabs[m_enemyToInstantiate];
+        Transform parent = enemyPositions[m_currentPosToInstantiate];
         GameObject spawnedEnemy = Instantiate(prefab, parent.position, Quaternion.identity) as GameObject;
         // The index suffix gives clones of the same prefab different names.
         spawnedEnemy.name += m_enemyToInstantiate.ToString();

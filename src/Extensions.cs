@@ -87,12 +87,12 @@ public static class Extensions
 	public static IEnumerator AnimScale(this Transform t, Vector3 target, float duration)
 	{
 		float time = Time.realtimeSinceStartup;
-		float distance = (target - (Vector3)t.localScale).magnitude;
+		float distance = (target - t.localScale).magnitude;
 
 		while (Time.realtimeSinceStartup-time < duration)
 		{
 			yield return null;
-			t.localScale += (target - (Vector3)t.localScale) * (distance/duration) * Time.deltaTime;
+			t.localScale += (target - t.localScale) * (distance/duration) * Time.deltaTime;
 		}
 		t.localScale = new Vector3(target.x, target.y, target.z);
 	}

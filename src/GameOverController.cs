@@ -67,7 +67,7 @@ public class GameOverController : MonoBehaviour
 		}
 		else
 		{
-			GoogleAnalyticsV3.instance.LogEvent ("GameOverScene", "Level" + Manager.Instance.CurrentLevel.ID.ToString (), "Score", (long) Mathf.RoundToInt ( Formulas.Instance.SumScore ));
+			GoogleAnalyticsV3.instance.LogEvent ("GameOverScene", "Level" + Manager.Instance.CurrentLevel.ID.ToString (), "Score", Mathf.RoundToInt ( Formulas.Instance.SumScore ));
 			
 			PostPlayFabScore();
 			

@@ -20,7 +20,7 @@ public class IntroductionBehaviour : MonoBehaviour
         {
             // For label 0 at level 5 the key is "intro_cartoon_01_5"; from the tenth label on, the
             // prefix becomes "_010".
-            string _text = Localization.Get("intro_cartoon_0" + (int) (i + 1)  + "_" + Manager.Instance.CurrentLevel.ID);
+            string _text = Localization.Get("intro_cartoon_0" + (i + 1)  + "_" + Manager.Instance.CurrentLevel.ID);
 
             // A result still containing the key prefix counts as a missing entry, and the label
             // keeps its scene text.

@@ -747,14 +747,12 @@ public class Manager : MonoBehaviour
     /// </summary>
     public TimeSpan GetEnergyTimeSpan()
     {
-        TimeSpan t = loadEnergyTransaction().AddMinutes(Controller.GAME_CONFIGURATION.TIME_MORE_ENERGY) - DateTime.Now;
-        return t;
+        return loadEnergyTransaction().AddMinutes(Controller.GAME_CONFIGURATION.TIME_MORE_ENERGY) - DateTime.Now;
     }
 
     public TimeSpan GetRouletteTimeSpan()
     {
-        TimeSpan t = loadRouletteTransaction().AddMinutes(Controller.DELAY_ROULETTE) - DateTime.Now;
-        return t;
+        return loadRouletteTransaction().AddMinutes(Controller.DELAY_ROULETTE) - DateTime.Now;
     }
 
     /// <summary>
@@ -769,9 +767,7 @@ public class Manager : MonoBehaviour
         DateTime lastEnergyDateTime = loadEnergyTransaction();
 
         long dif = DateTime.Now.Ticks - lastEnergyDateTime.Ticks;
-        long times = dif / TimeSpan.FromMinutes(Controller.GAME_CONFIGURATION.TIME_MORE_ENERGY).Ticks;
-
-        return times;
+        return dif / TimeSpan.FromMinutes(Controller.GAME_CONFIGURATION.TIME_MORE_ENERGY).Ticks;
     }
 
     void Update()

@@ -73,9 +73,7 @@ public class PreGameScene : MonoBehaviour
         AudioController.Instance.Play(buttonClick, AudioController.SoundType.SoundEffect2D, 1f);
         // The result picks the path. True charges energy and leaves after the closing tween. False
         // keeps this panel and opens the energy modal.
-        bool flagEnergy = Manager.Instance.DebitEnergy();
-
-        if (flagEnergy)
+        if (Manager.Instance.DebitEnergy())
         {
             // The ad stage comes from the furthest level reached, not from the level about to be
             // played.
@@ -166,8 +164,7 @@ public class PreGameScene : MonoBehaviour
             {
                 continue;
             }
-            Heroes hero = h.hero;
-            switch (hero)
+            switch (h.hero)
             {
                 case Heroes.none:
                     break;

@@ -159,8 +159,7 @@ public class SocialController : MonoBehaviour
 			m_success = e;
 
 			// Decompression runs even on failure. Update uses m_data only when m_success is true.
-			var stringDataDecompressed = GZipHelper.UnCompressText(data);
-			m_data = stringDataDecompressed;
+			m_data = GZipHelper.UnCompressText(data);
 
 		});
 		GoogleAnalyticsV3.instance.LogEvent("Button", "SocialModal", "CloudRestore",1);
