@@ -865,7 +865,7 @@ public class BoardManager : MonoBehaviour
             {
                 randomBall = Balls.None;
             }
-        } while ((int)randomBall == 0);
+        } while (randomBall == Balls.None);
 
 		switch (randomBall) {
 		case Balls.Talrodor: return pieces.First(x => x.name.Contains("talrodor"));

@@ -156,11 +156,11 @@ public class Manager : MonoBehaviour
     /// </summary>
     public void CheckStagesUpdate()
     {
-        if (Instance.PlayerInformation.StageData.Count < 120)
+        if (Instance.PlayerInformation.StageData.Count < Controller.MAX_STAGE)
         {
             Instance.PlayerInformation.StageData.Add(new StageData { ID = Instance.PlayerInformation.StageData.Count + 1, Status = StageStatus.unlocked });
 
-            for (int i = Instance.PlayerInformation.StageData.Count + 1; i <= 120; i++)
+            for (int i = Instance.PlayerInformation.StageData.Count + 1; i <= Controller.MAX_STAGE; i++)
                 Instance.PlayerInformation.StageData.Add(new StageData { ID = i, Status = StageStatus.locked });
 
             // Saves right away, so the padding happens only once.
@@ -252,12 +252,12 @@ public class Manager : MonoBehaviour
 
         if(m_isTest)
         {
-            for (int i = 1; i < 120; i++)
+            for (int i = 1; i < Controller.MAX_STAGE; i++)
                 PlayerInformation.StageData.Add(new StageData { ID = i+1, Status = StageStatus.unlocked });
         }
         else
         {
-            for (int i = 1; i < 120; i++)
+            for (int i = 1; i < Controller.MAX_STAGE; i++)
                 PlayerInformation.StageData.Add(new StageData { ID = i + 1, Status = StageStatus.locked });
         }
 

@@ -314,7 +314,7 @@ public class PieceBehaviour : MonoBehaviour
     /// </summary>
     private bool checkHighlightSprite()
     {
-        if (m_selectPieces.BallSelected < 3)
+        if (m_selectPieces.BallSelected < Controller.MIN_MATCH_NUMBER)
             return false;
 
         List<PieceBehaviour> neighbors = new List<PieceBehaviour>();

@@ -426,7 +426,7 @@ public class SelectPieces : MonoBehaviour {
 							bodyTypes.Add(s.ballType);
 						}
 						// The enemy preview shows a count of 0 until the chain reaches 3 pieces.
-						if(m_selectedPieces.Count >= 3) {
+						if(m_selectedPieces.Count >= Controller.MIN_MATCH_NUMBER) {
 							m_damageManager.UpdateEnemyStatus(m_selectedPieces.Count, m_selectedPieces[0].ballType, bodyTypes);
 						} else {
 							m_damageManager.UpdateEnemyStatus(0, m_selectedPieces[0].ballType, bodyTypes);
@@ -486,7 +486,7 @@ public class SelectPieces : MonoBehaviour {
 				foreach(PieceBehaviour s in m_selectedPieces) {
 					bodyTypes.Add(s.ballType);
 				}
-				if(m_selectedPieces.Count >= 3) {
+				if(m_selectedPieces.Count >= Controller.MIN_MATCH_NUMBER) {
 					m_damageManager.UpdateEnemyStatus(m_selectedPieces.Count, m_selectedPieces[0].ballType, bodyTypes);
 				} else {
 					m_damageManager.UpdateEnemyStatus(0, m_selectedPieces[0].ballType, bodyTypes);

@@ -36,7 +36,7 @@ public class MenuTests
             Assert.Equal((30, 20, 20), (player.Shoes, player.CurrentEnergy, player.MaxEnergy));
             Assert.Equal(StageStatus.unlocked, player.StageData.First(s => s.ID == 1).Status);
             Assert.Equal(StageStatus.locked, player.StageData.First(s => s.ID == 2).Status);
-            Assert.Equal(Enumerable.Range(1, 120), player.StageData.Select(s => s.ID));
+            Assert.Equal(Enumerable.Range(1, Controller.MAX_STAGE), player.StageData.Select(s => s.ID));
             Assert.Equal("Spanish", Localization.language);
             Assert.Equal("Spanish", PlayerPrefs.GetString("DefaultLanguage"));
 
@@ -53,7 +53,7 @@ public class MenuTests
                 player = Manager.Instance.PlayerInformation;
                 Assert.Equal(data == saved ? 77 : 30, player.Shoes);
                 Assert.Equal(data == saved ? StageStatus.unlocked : StageStatus.locked, player.StageData.First(s => s.ID == 2).Status);
-                Assert.Equal(Enumerable.Range(1, 120), player.StageData.Select(s => s.ID));
+                Assert.Equal(Enumerable.Range(1, Controller.MAX_STAGE), player.StageData.Select(s => s.ID));
                 Assert.Equal("Portuguese", PlayerPrefs.GetString("DefaultLanguage"));
             }
         }
@@ -354,7 +354,7 @@ public class MenuTests
         Play.Reach(SceneNames.LoadingScene);
         Host.RunFrames(1);
         Assert.Equal(".", Text("lbl_Load"));
-        Assert.Contains(Text("lbl_Tip"), Enumerable.Range(1, 3).Select(i => Localization.Get("LoadingTip" + i)));
+        Assert.Contains(Text("lbl_Tip"), Enumerable.Range(1, Controller.LOADING_TIPS).Select(i => Localization.Get("LoadingTip" + i)));
         Play.Reach(SceneNames.MapScene);
         Assert.Contains("Screen|MapScene", GoogleAnalyticsV3.Logged);
     }
