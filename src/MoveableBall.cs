@@ -75,7 +75,7 @@ public class MoveableBall : MonoBehaviour {
 				// Destroy is deferred to the end of the frame, so the hit animation below still
 				// runs.
 				DestroyRoutine();
-				FindObjectOfType<DamageManager>().ExecuteHitAnimation(damage);
+				damageManager.ExecuteHitAnimation(damage);
 			}
 			else
 			{
@@ -137,7 +137,7 @@ public class MoveableBall : MonoBehaviour {
 		DestroyRoutine();
 		
 		if(!damageManager.HasResistence(m_ball)){
-			FindObjectOfType<DamageManager>().ExecuteHitAnimation(m_damage);
+			damageManager.ExecuteHitAnimation(m_damage);
 		}else{
 			AudioController.Instance.Play(Resources.Load<AudioClip>("Audio/47 - Peca Defendida"), AudioController.SoundType.SoundEffect2D, 1, false, true, 0.0f, 1.0f);
 			var selectBall = FindObjectOfType<SelectPieces>();
